@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SolriVia
+{
+	/// <summary>
+	/// Empty marker component with no behaviour.
+	/// </summary>
+	public class KillEffect : MonoBehaviour
+	{
+	}
+}

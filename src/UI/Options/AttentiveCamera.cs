@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Strategy.UI.Options {
+    /// <summary>
+    /// Toggle for the attentive camera, on by default. The static value reads the same key without
+    /// needing an instance.
+    /// </summary>
+    public class AttentiveCamera : PrefToggle {
+
+        const string KEY = "AttentiveCamera";
+        const bool DEF_VAL = true;
+
+        protected override string key {
+            get {
+                return KEY;
+            }
+        }
+
+        protected override bool defaultValue {
+            get {
+                return DEF_VAL;
+            }
+        }
+
+        internal static bool value {
+            get {
+                return PlayerPrefs.GetInt(KEY, DEF_VAL ? 1 : 0) == 1;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+
+namespace Strategy.UI
+{
+}
