@@ -77,10 +77,9 @@ namespace Strategy.UI
             {
                 Facepunch.Steamworks.Workshop.Item item = Steam.client.Workshop.GetItem(itemID);
 
-                // An uninstalled item stops the whole loop, so later subscriptions are not listed
-                // either.
+                // An uninstalled item is skipped; later subscriptions are still listed.
                 if (!item.Installed)
-                    return;
+                    continue;
 
                 foreach (var fileInfo in item.Directory.EnumerateFiles())
                 {
@@ -120,10 +119,10 @@ namespace Strategy.UI
                     switch (version)
                     {
                         case 0x1:
-                            mapInfo = LoadMapInfoVer1(reader, mapInfo.path);
+                            mapInfo = LoadMapInfoVer1(reader, mapInfo.path, type);
                             break;
                         case 0x2:
-                            mapInfo = LoadMapInfoVer2(reader, mapInfo.path);
+                            mapInfo = LoadMapInfoVer2(reader, mapInfo.path, type);
                             break;
                         case 0x3:
                         case 0x4:
@@ -151,16 +150,16 @@ namespace Strategy.UI
         /// <summary>
         /// Version 1 has no preview and no requisition points.
         /// </summary>
-        private static MapInfo LoadMapInfoVer1(BinaryReader reader, string relativePath)
+        private static MapInfo LoadMapInfoVer1(BinaryReader reader, string relativePath, MapType type)
         {
             string name = reader.ReadString();
             string creator = reader.ReadString();
             int unixTime = reader.ReadInt32();
 
-            return new MapInfo { name = name, creator = creator, unixTime = unixTime, path = relativePath };
+            return new MapInfo { name = name, creator = creator, unixTime = unixTime, path = relativePath, type = type };
         }
 
-        private static MapInfo LoadMapInfoVer2(BinaryReader reader, string relativePath)
+        private static MapInfo LoadMapInfoVer2(BinaryReader reader, string relativePath, MapType type)
         {
             string name = reader.ReadString();
             string creator = reader.ReadString();
@@ -173,7 +172,7 @@ namespace Strategy.UI
             // Point filtering keeps the small pixel preview sharp when scaled up.
             preview.filterMode = FilterMode.Point;
 
-            return new MapInfo { name = name, creator = creator, unixTime = unixTime, path = relativePath, preview = preview };
+            return new MapInfo { name = name, creator = creator, unixTime = unixTime, path = relativePath, preview = preview, type = type };
         }
 
         private static MapInfo LoadMapInfoVer3(BinaryReader reader, string relativePath, MapType type)

@@ -170,9 +170,7 @@ namespace Strategy.UI.Requisition
                 return false;
             }
 
-            // First throws when no token has these stats, so the check below is only reached once
-            // a match exists.
-            UnitToken found = t2.First(d => d.stats == t.stats); // Find unit in army
+            UnitToken found = t2.FirstOrDefault(d => d.stats == t.stats); // Find unit in army
 
             if (!found)
             {
