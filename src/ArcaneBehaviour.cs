@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Tilemaps;
 using SolriVia;
-using static Player;
+using static Strategy.Player;
 using Random = UnityEngine.Random;
 
 

@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Strategy.UI;
+using Options = Strategy.UI.Options;
 using Strategy.UI.Campaign;
 
 namespace Strategy

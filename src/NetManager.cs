@@ -2,6 +2,7 @@ using SolriVia;
 using JetBrains.Annotations;
 using Photon;
 using Strategy.UI;
+using Options = Strategy.UI.Options;
 using UnityEngine;
 
 namespace Strategy {

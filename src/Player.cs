@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Strategy.UI;
+using Options = Strategy.UI.Options;
 using UnityEngine;
 
 namespace Strategy {

@@ -107,7 +107,7 @@ namespace Strategy.UI {
             
             unitName.enabled = true;
 		    localizedName.SetTerm(u.stats.localizedName);
-	        portrait.sprite = u.team == Team.Blue ? u.stats.bluePortrait : u.stats.redPortrait;
+	        portrait.sprite = u.team == Team.blue ? u.stats.bluePortrait : u.stats.redPortrait;
             portrait.color = Color.white;
 
             // Suppress damage and armour show blank when zero. A minimum range of zero shows only
@@ -116,8 +116,8 @@ namespace Strategy.UI {
             range.text = u.stats.minAttackRange > 0 ? string.Format("{0} - {1}", u.stats.minAttackRange, u.stats.attackRange) : string.Format("{0}", u.stats.attackRange);
             armour.text = u.stats.armour > 0 ? string.Format("{0}", u.stats.armour) : string.Empty;
 
-            healthBar.color = u.team == Team.Blue ? GlobalColors.barFriendlyHealth : GlobalColors.barEnemyHealth;
-            healthCircle.color = u.team == Team.Blue ? GlobalColors.bluePrimary : GlobalColors.redPrimary;
+            healthBar.color = u.team == Team.blue ? GlobalColors.barFriendlyHealth : GlobalColors.barEnemyHealth;
+            healthCircle.color = u.team == Team.blue ? GlobalColors.bluePrimary : GlobalColors.redPrimary;
 
             fullSlider.maxValue = fightSlider.maxValue = u.stats.hp;
 

@@ -1,5 +1,4 @@
 using Facepunch.Steamworks;
-using Strategy.Utilities;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

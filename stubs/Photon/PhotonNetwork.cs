@@ -1,0 +1,249 @@
+// Stand-in for Photon PUN's PhotonNetwork, PhotonPlayer, Room, RoomOptions, TypedLobby and state enums
+// (plain C#, no server): offline mode works as in PUN (a local room with the local player as master);
+// without offline mode no server can be reached here, so online requests fail as PUN's do when not connected.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+
+public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+
+public enum ClientState {
+	PeerCreated, ConnectingToNameServer, ConnectedToNameServer, Authenticating, ConnectingToMasterserver,
+	ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving, Disconnecting, Disconnected
+}
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute { }
+
+public class TypedLobby {
+	public string Name;
+	public static readonly TypedLobby Default = new TypedLobby();
+}
+
+public class RoomOptions {
+	public bool IsVisible { get; set; } = true;
+	public bool IsOpen { get; set; } = true;
+	public byte MaxPlayers { get; set; }
+	public Hashtable CustomRoomProperties { get; set; }
+	public string[] CustomRoomPropertiesForLobby { get; set; }
+}
+
+public class RaiseEventOptions {
+	public static readonly RaiseEventOptions Default = new RaiseEventOptions();
+}
+
+public class RoomInfo {
+	public string Name { get; internal set; }
+	public byte MaxPlayers { get; set; }
+	public bool IsOpen { get; set; } = true;
+	public bool IsVisible { get; set; } = true;
+	public Hashtable CustomProperties { get; } = new Hashtable();
+	public virtual int PlayerCount => 0;
+}
+
+public class Room : RoomInfo {
+	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+	internal int masterClientId;
+
+	internal Room(string name, RoomOptions options) {
+		Name = name ?? Guid.NewGuid().ToString();
+		if (options == null) return;
+		IsOpen = options.IsOpen;
+		IsVisible = options.IsVisible;
+		MaxPlayers = options.MaxPlayers;
+		PhotonNetwork.Merge(CustomProperties, options.CustomRoomProperties);
+	}
+
+	public override int PlayerCount => players.Count;
+
+	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false) =>
+		PhotonNetwork.Merge(CustomProperties, propertiesToSet);
+
+	public override string ToString() => $"Room: '{Name}' {(IsVisible ? "visible" : "hidden")},{(IsOpen ? "open" : "closed")} {MaxPlayers} max, {PlayerCount} players";
+}
+
+public class PhotonPlayer {
+	public int ID { get; internal set; }
+	public string NickName { get; set; } = "";
+	public bool IsLocal { get; }
+	public Hashtable CustomProperties { get; } = new Hashtable();
+
+	public PhotonPlayer(bool isLocal, int actorID, string name) {
+		IsLocal = isLocal;
+		ID = actorID;
+		NickName = name;
+	}
+
+	public bool IsMasterClient => PhotonNetwork.room is Room r && r.masterClientId == ID;
+
+	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false) =>
+		PhotonNetwork.Merge(CustomProperties, propertiesToSet);
+
+	/// <summary>The player with this actor number in the current room (or the local player), else null.</summary>
+	public static PhotonPlayer Find(int ID) =>
+		PhotonNetwork.player.ID == ID ? PhotonNetwork.player : PhotonNetwork.room?.players.FirstOrDefault(p => p.ID == ID);
+
+	public override bool Equals(object o) => o is PhotonPlayer p && p.ID == ID;
+	public override int GetHashCode() => ID;
+	public override string ToString() => $"#{ID:00} '{NickName}'";
+}
+
+public static class PhotonNetwork {
+	public const int MAX_VIEW_IDS = 1000;
+	public delegate void EventCallback(byte eventCode, object content, int senderId);
+
+	/// <summary>Called with every event that reaches this client (RaiseEvent of another player).</summary>
+	public static EventCallback OnEventCall;
+	public static bool automaticallySyncScene;
+	public static readonly PhotonPlayer player = new PhotonPlayer(true, -1, "");
+
+	static bool offline;
+	static Room offlineRoom, onlineRoom;
+	static ConnectionState peerState = ConnectionState.Disconnected;
+	static ClientState clientState = ClientState.PeerCreated;
+	static int lastViewSubId;
+
+	public static bool offlineMode {
+		get => offline;
+		set {
+			if (value == offline) return;
+			if (value && connected) {
+				Debug.LogError("Can't start OFFLINE mode while connected!");
+				return;
+			}
+			offline = value;
+			offlineRoom = null;
+			player.ID = -1;
+			if (value) Send(b => b.OnConnectedToMaster());
+		}
+	}
+
+	public static bool connected => offline || peerState == ConnectionState.Connected;
+	public static bool connectedAndReady => offline ||
+		connected && (clientState == ClientState.ConnectedToMaster || clientState == ClientState.JoinedLobby || clientState == ClientState.Joined);
+	public static ConnectionState connectionState => offline ? ConnectionState.Connected : peerState;
+	public static ClientState connectionStateDetailed =>
+		offline ? (offlineRoom != null ? ClientState.Joined : ClientState.ConnectedToMaster) : clientState;
+	public static bool inRoom => connectionStateDetailed == ClientState.Joined;
+	public static Room room => offline ? offlineRoom : inRoom ? onlineRoom : null;
+	public static bool isMasterClient => offline || room != null && room.masterClientId == player.ID;
+
+	public static string playerName {
+		get => player.NickName;
+		set => player.NickName = value;
+	}
+
+	public static PhotonPlayer[] playerList => room == null ? new[] { player } : room.players.ToArray();
+	public static PhotonPlayer[] otherPlayers => room == null ? new PhotonPlayer[0] : room.players.Where(p => !p.IsLocal).ToArray();
+
+	/// <summary>There is no Photon server here: the attempt is logged and the client stays disconnected.</summary>
+	public static bool ConnectUsingSettings(string gameVersion) {
+		if (offline) {
+			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
+			offlineMode = false;
+		}
+		Debug.LogWarning("Photon: no server can be reached; the client stays disconnected.");
+		peerState = ConnectionState.Disconnected;
+		clientState = ClientState.Disconnected;
+		return false;
+	}
+
+	public static void Disconnect() {
+		if (offline) {
+			offlineMode = false;
+		}
+		else if (peerState == ConnectionState.Disconnected) return;
+		onlineRoom = null;
+		peerState = ConnectionState.Disconnected;
+		clientState = ClientState.Disconnected;
+		Send(b => b.OnDisconnectedFromPhoton());
+	}
+
+	public static bool CreateRoom(string roomName) => CreateRoom(roomName, null, null);
+
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null) {
+		if (offline) return EnterOfflineRoom("CreateRoom", roomName, roomOptions);
+		return NotReady("CreateRoom");
+	}
+
+	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null) {
+		if (offline) return EnterOfflineRoom("JoinOrCreateRoom", roomName, roomOptions);
+		return NotReady("JoinOrCreateRoom");
+	}
+
+	public static bool JoinRandomRoom() {
+		if (offline) return EnterOfflineRoom("JoinRandomRoom", "offline room", null);
+		return NotReady("JoinRandomRoom");
+	}
+
+	public static bool LeaveRoom(bool becomeInactive = true) {
+		if (offline) {
+			offlineRoom = null;
+			Send(b => b.OnLeftRoom());
+			return true;
+		}
+		if (room == null) {
+			Debug.LogWarning($"PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: {connectionStateDetailed}");
+			return false;
+		}
+		return false;
+	}
+
+	public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
+
+	/// <summary>Events reach the room's other players only; offline there are none.</summary>
+	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options) {
+		if (!inRoom || eventCode >= 200) {
+			Debug.LogWarning("RaiseEvent() failed. Your event is not being sent! Check if your are in a Room and the eventCode must be less than 200 (0..199).");
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>A view id owned by the local player: actor number * MAX_VIEW_IDS + a counter (1..999).</summary>
+	public static int AllocateViewID() {
+		lastViewSubId = lastViewSubId % (MAX_VIEW_IDS - 1) + 1;
+		return Math.Max(player.ID, 0) * MAX_VIEW_IDS + lastViewSubId;
+	}
+
+	static bool EnterOfflineRoom(string op, string roomName, RoomOptions options) {
+		if (offlineRoom != null) {
+			Debug.LogError($"{op} failed. In offline mode you still have to leave a room to enter another.");
+			return false;
+		}
+		offlineRoom = new Room(roomName, options);
+		player.ID = 1;
+		offlineRoom.players.Add(player);
+		offlineRoom.masterClientId = player.ID;
+		Send(b => b.OnCreatedRoom());
+		Send(b => b.OnJoinedRoom());
+		return true;
+	}
+
+	static bool NotReady(string op) {
+		Debug.LogError($"{op} failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+		return false;
+	}
+
+	/// <summary>Sends a PUN callback to every PunBehaviour in the scenes, as PUN's SendMonoMessage does.</summary>
+	internal static void Send(Action<Photon.PunBehaviour> callback) {
+		foreach (var b in UnityEngine.Object.FindObjectsOfType<Photon.PunBehaviour>()) {
+			try { callback(b); }
+			catch (Exception e) { Debug.LogError(e); }
+		}
+	}
+
+	/// <summary>Copies the properties; a null value removes its key, as in PUN.</summary>
+	internal static void Merge(Hashtable target, Hashtable props) {
+		if (props == null) return;
+		foreach (var kv in props) {
+			if (kv.Value == null) target.Remove(kv.Key);
+			else target[kv.Key] = kv.Value;
+		}
+	}
+}

@@ -1,0 +1,30 @@
+// Helper shared by the SDK stand-ins in this assembly (Photon, PlayFab, Pixelplacement): a hidden
+// object that survives scene loads and runs their frame-by-frame work as coroutines.
+using System;
+using System.Collections;
+using UnityEngine;
+
+internal sealed class SdkRunner : MonoBehaviour {
+	static SdkRunner inst;
+
+	static SdkRunner instance {
+		get {
+			if (!inst) {
+				var go = new GameObject("SdkRunner");
+				DontDestroyOnLoad(go);
+				inst = go.AddComponent<SdkRunner>();
+			}
+			return inst;
+		}
+	}
+
+	internal static Coroutine Run(IEnumerator routine) => instance.StartCoroutine(routine);
+
+	/// <summary>Runs the action on the next frame.</summary>
+	internal static void NextFrame(Action action) => Run(Later(action));
+
+	static IEnumerator Later(Action action) {
+		yield return null;
+		action();
+	}
+}
