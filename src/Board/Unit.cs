@@ -37,7 +37,6 @@ namespace Strategy {
 		/// False while the unit is hidden in the fog from the local player.
 		/// </summary>
 		internal bool visible { get; private set; } = true;
-		private GameObject art;
 		private Unit target;
 		private bool ordering;
 
@@ -60,8 +59,8 @@ namespace Strategy {
 			u.attacksLeft = UnitStats.attacksPerTurn;
 			GameObject artPrefab = stats.ArtPrefab(team);
 			if (artPrefab) {
-				u.art = Instantiate(artPrefab, u.transform);
-				AnimEventMessenger messenger = u.art.GetComponentInChildren<AnimEventMessenger>();
+				GameObject art = Instantiate(artPrefab, u.transform);
+				AnimEventMessenger messenger = art.GetComponentInChildren<AnimEventMessenger>();
 				if (messenger)
 					messenger.Init(u);
 			}
@@ -74,7 +73,8 @@ namespace Strategy {
 
 		private void OnDestroy() {
 			allUnits.Remove(this);
-			myPlayer?.units.Remove(this);
+			if (team != Team.none)
+				myPlayer?.units.Remove(this);
 			if (ordering)
 				busy = false;
 		}
