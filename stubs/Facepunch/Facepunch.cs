@@ -1,17 +1,23 @@
-// Stand-in for Facepunch.Steamworks (namespace Facepunch.Steamworks) (plain C#, no Steam client): Steam
-// is not running here, so a new Client is not valid, Client.Instance stays null and its lists are empty.
+// Stand-in for Facepunch.Steamworks (namespace Facepunch.Steamworks) (plain C#, no Steam client): the
+// Steam client is the STEAM_STANDIN folder described in stubs/Steamworks/Steamworks.cs. A Client is valid
+// while that folder runs Steam; the user, friends and Workshop items are read from it as they are asked for.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Steamworks;
 
 namespace Facepunch.Steamworks {
 	public class Client : IDisposable {
 		public static Client Instance { get; private set; }
 
-		public bool IsValid { get; private set; }
+		bool disposed;
+
+		public bool IsValid => !disposed && SteamStandin.running;
 		public uint AppId { get; }
-		public ulong SteamId { get; private set; }
-		public string Username { get; private set; }
+		public ulong SteamId => IsValid ? SteamStandin.user.id : 0;
+		public string Username => IsValid ? SteamStandin.user.name : null;
 		public Friends Friends { get; } = new Friends();
 		public Workshop Workshop { get; } = new Workshop();
 		public Overlay Overlay { get; } = new Overlay();
@@ -20,16 +26,15 @@ namespace Facepunch.Steamworks {
 		public Client(uint appId) {
 			if (Instance != null)
 				throw new Exception("Only one Facepunch.Steamworks.Client can exist - dispose the old one before trying to create a new one.");
-			AppId = appId;
-			IsValid = global::Steamworks.SteamStandin.running;
-			if (IsValid) Instance = this;
+			AppId = SteamStandin.appId = appId;
+			Instance = this;
 		}
 
 		/// <summary>Runs Steam's pending callbacks.</summary>
 		public void Update() { }
 
 		public void Dispose() {
-			IsValid = false;
+			disposed = true;
 			if (Instance == this) Instance = null;
 		}
 	}
@@ -38,21 +43,28 @@ namespace Facepunch.Steamworks {
 		public ulong Id { get; internal set; }
 		public string Name { get; internal set; }
 		public bool IsOnline { get; internal set; }
-		public bool IsPlaying => CurrentAppId != 0;
-		public bool IsPlayingThisGame => CurrentAppId != 0 && CurrentAppId == Client.Instance?.AppId;
+		internal bool inThisGame;
+		public bool IsPlaying => inThisGame || CurrentAppId != 0;
+		public bool IsPlayingThisGame => inThisGame || CurrentAppId != 0 && CurrentAppId == Client.Instance?.AppId;
 		public ulong CurrentAppId { get; internal set; }
 	}
 
 	public class Friends {
-		internal readonly List<SteamFriend> list = new List<SteamFriend>();
+		/// <summary>The user's friends as the Steam client has them now (friends.json).</summary>
+		public IEnumerable<SteamFriend> AllFriends => SteamStandin.running
+			? SteamStandin.Friends().Select(p => new SteamFriend {
+				Id = p.id, Name = p.name, IsOnline = p.online, inThisGame = p.online && p.playingThisGame,
+				CurrentAppId = p.online ? p.appId : 0,
+			}).ToList()
+			: new List<SteamFriend>();
 
-		public IEnumerable<SteamFriend> AllFriends => list;
 		public void Refresh() { }
-		public SteamFriend Get(ulong steamid) => list.Find(f => f.Id == steamid);
+		public SteamFriend Get(ulong steamid) => AllFriends.FirstOrDefault(f => f.Id == steamid);
 	}
 
 	public class Overlay {
-		public void OpenUrl(string url) { }
+		/// <summary>Opens the page in the Steam overlay: logged, as there is no overlay here.</summary>
+		public void OpenUrl(string url) => UnityEngine.Debug.Log("Steam overlay opens " + url);
 	}
 
 	public class Auth {
@@ -63,19 +75,22 @@ namespace Facepunch.Steamworks {
 			public void Dispose() => Cancel();
 		}
 
-		/// <summary>A ticket for this session; null when Steam gives none.</summary>
-		public Ticket GetAuthSessionTicket() => null;
+		/// <summary>A ticket for this session; null when Steam is not running.</summary>
+		public Ticket GetAuthSessionTicket() {
+			if (!SteamStandin.running) return null;
+			var data = SteamStandin.Ticket(out uint handle);
+			return new Ticket { Data = data, Handle = handle };
+		}
 	}
 
 	public class Workshop {
 		public enum ItemType { Community = 0, Microtransaction = 1, Collection = 2, Art = 3, Video = 4, Screenshot = 5 }
 
-		internal readonly List<ulong> subscribed = new List<ulong>();
-
-		public int NumSubscribedItems => subscribed.Count;
+		public int NumSubscribedItems => SteamStandin.Subscribed().Count;
 
 		/// <summary>Fills the array with the ids of subscribed items; returns how many were written.</summary>
 		public int GetSubscribedItems(ulong[] items) {
+			var subscribed = SteamStandin.Subscribed();
 			int n = Math.Min(items.Length, subscribed.Count);
 			subscribed.CopyTo(0, items, 0, n);
 			return n;
@@ -87,18 +102,40 @@ namespace Facepunch.Steamworks {
 
 		public class Item {
 			public ulong Id { get; }
-			public string Title { get; internal set; }
-			public bool Installed { get; internal set; }
+			public string Title => SteamStandin.running ? SteamStandin.ItemTitle(Id) : null;
+			/// <summary>Whether the item's folder is there without the ".notinstalled" mark.</summary>
+			public bool Installed => Directory != null && Directory.Exists && !File.Exists(Path.Combine(Directory.FullName, ".notinstalled"));
 			public bool Downloading { get; internal set; }
 			public double DownloadProgress { get; internal set; }
-			public DirectoryInfo Directory { get; internal set; }
+			/// <summary>The item's folder (workshop/&lt;id&gt;); null while Steam is not running.</summary>
+			public DirectoryInfo Directory { get; }
 
-			public Item(ulong id) => Id = id;
+			public Item(ulong id) {
+				Id = id;
+				if (SteamStandin.running) Directory = new DirectoryInfo(SteamStandin.ItemDir(id));
+			}
 
+			/// <summary>Subscribed items are the item folders, so an item that exists is subscribed already.</summary>
 			public void Subscribe() { }
 
-			/// <summary>Starts downloading the item; false when it can't be.</summary>
-			public bool Download(bool highPriority = true) => false;
+			/// <summary>Starts downloading an item that exists: it is downloaded on the next frame and installed on the
+			/// one after. False when there is no such item.</summary>
+			public bool Download(bool highPriority = true) {
+				if (Directory == null || !Directory.Exists) return false;
+				if (Installed || Downloading) return true;
+				Downloading = true;
+				DownloadProgress = 0;
+				SdkRunner.Run(Fetch());
+				return true;
+			}
+
+			IEnumerator Fetch() {
+				yield return null;
+				DownloadProgress = 1;
+				yield return null;
+				File.Delete(Path.Combine(Directory.FullName, ".notinstalled"));
+				Downloading = false;
+			}
 		}
 
 		public class Editor {
@@ -115,10 +152,28 @@ namespace Facepunch.Steamworks {
 			public double Progress { get; internal set; }
 			public bool NeedToAgreeToWorkshopLegal { get; internal set; }
 
-			/// <summary>Uploads the item; without Steam it ends at once with an error.</summary>
+			/// <summary>Uploads the item as a new Workshop item (or an update of Id) over the next frame;
+			/// without Steam it ends at once with an error.</summary>
 			public void Publish() {
-				Error = "Steam is not running";
-				Progress = 1;
+				if (!SteamStandin.running) {
+					Error = "Steam is not running";
+					Progress = 1;
+					return;
+				}
+				Publishing = true;
+				SdkRunner.NextFrame(() => {
+					if (Id == 0) Id = SteamStandin.NewItemId();
+					if (Folder != null && System.IO.Directory.Exists(Folder))
+						BytesTotal = BytesUploaded = (int)new DirectoryInfo(Folder).GetFiles().Sum(f => f.Length);
+					var r = SteamStandin.Publish(new SteamStandin.ItemUpdate {
+						id = Id, title = Title, description = Description, content = Folder, changeNote = ChangeNote,
+						preview = PreviewImage == null || Folder == null ? PreviewImage : Path.Combine(Folder, PreviewImage),
+						visibility = (Visibility ?? VisibilityType.Public).ToString(),
+					});
+					Error = r == EResult.k_EResultOK ? null : r.ToString();
+					Publishing = false;
+					Progress = 1;
+				});
 			}
 		}
 	}

@@ -1,7 +1,9 @@
 // Stand-in for Photon PUN's PhotonNetwork, PhotonPlayer, Room, RoomOptions, TypedLobby and state enums
-// (plain C#, no server): offline mode works as in PUN (a local room with the local player as master);
-// without offline mode no server can be reached here, so online requests fail as PUN's do when not connected.
+// (plain C#, no server): offline mode works as in PUN (a local room with the local player as master). Online,
+// the "server" lives in this process: connecting takes a few frames, the rooms are kept here and matched as the
+// master server does, and the other players in them are played by the host through PhotonPeer.
 using System;
+using IEnumerator = System.Collections.IEnumerator;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -49,6 +51,7 @@ public class RoomInfo {
 public class Room : RoomInfo {
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal int masterClientId;
+	int lastActor;
 
 	internal Room(string name, RoomOptions options) {
 		Name = name ?? Guid.NewGuid().ToString();
@@ -60,6 +63,23 @@ public class Room : RoomInfo {
 	}
 
 	public override int PlayerCount => players.Count;
+
+	internal bool joinable => IsOpen && (MaxPlayers == 0 || PlayerCount < MaxPlayers);
+	internal bool Has(PhotonPlayer p) => players.Exists(x => ReferenceEquals(x, p));
+
+	/// <summary>The player enters with the next actor number; the first one in is the master client.</summary>
+	internal void Add(PhotonPlayer p) {
+		p.ID = ++lastActor;
+		players.Add(p);
+		if (players.Count == 1) masterClientId = p.ID;
+	}
+
+	/// <summary>The player leaves; the master role passes to the lowest actor number left, and an empty room closes.</summary>
+	internal void Remove(PhotonPlayer p) {
+		players.RemoveAll(x => ReferenceEquals(x, p));
+		if (players.Count == 0) PhotonNetwork.rooms.Remove(this);
+		else if (p.ID == masterClientId) masterClientId = players.Min(x => x.ID);
+	}
 
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false) =>
 		PhotonNetwork.Merge(CustomProperties, propertiesToSet);
@@ -100,13 +120,18 @@ public static class PhotonNetwork {
 	/// <summary>Called with every event that reaches this client (RaiseEvent of another player).</summary>
 	public static EventCallback OnEventCall;
 	public static bool automaticallySyncScene;
+	/// <summary>Whether the client joins the default lobby on reaching the master server (OnJoinedLobby instead of
+	/// OnConnectedToMaster), as PUN does when its server settings ask for it (they don't by default).</summary>
+	public static bool autoJoinLobby;
 	public static readonly PhotonPlayer player = new PhotonPlayer(true, -1, "");
 
+	/// <summary>The rooms on the (in-process) server, each while someone is in it.</summary>
+	internal static readonly List<Room> rooms = new List<Room>();
 	static bool offline;
 	static Room offlineRoom, onlineRoom;
 	static ConnectionState peerState = ConnectionState.Disconnected;
 	static ClientState clientState = ClientState.PeerCreated;
-	static int lastViewSubId;
+	static int lastViewSubId, session;
 
 	public static bool offlineMode {
 		get => offline;
@@ -119,7 +144,11 @@ public static class PhotonNetwork {
 			offline = value;
 			offlineRoom = null;
 			player.ID = -1;
-			if (value) Send(b => b.OnConnectedToMaster());
+			if (!value) return;
+			session++; // a connection still under way is dropped
+			peerState = ConnectionState.Disconnected;
+			clientState = ClientState.Disconnected;
+			Send(b => b.OnConnectedToMaster());
 		}
 	}
 
@@ -141,16 +170,21 @@ public static class PhotonNetwork {
 	public static PhotonPlayer[] playerList => room == null ? new[] { player } : room.players.ToArray();
 	public static PhotonPlayer[] otherPlayers => room == null ? new PhotonPlayer[0] : room.players.Where(p => !p.IsLocal).ToArray();
 
-	/// <summary>There is no Photon server here: the attempt is logged and the client stays disconnected.</summary>
+	/// <summary>Connects over a few frames (name server, authentication, master server), then sends
+	/// OnConnectedToMaster, or OnJoinedLobby when autoJoinLobby is set.</summary>
 	public static bool ConnectUsingSettings(string gameVersion) {
 		if (offline) {
 			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
 			offlineMode = false;
 		}
-		Debug.LogWarning("Photon: no server can be reached; the client stays disconnected.");
-		peerState = ConnectionState.Disconnected;
-		clientState = ClientState.Disconnected;
-		return false;
+		if (clientState != ClientState.PeerCreated && clientState != ClientState.Disconnected) {
+			Debug.LogWarning($"ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: {clientState}");
+			return false;
+		}
+		peerState = ConnectionState.Connecting;
+		Steps(ReachMaster, ClientState.ConnectingToNameServer, ClientState.ConnectedToNameServer, ClientState.Authenticating,
+			ClientState.ConnectingToMasterserver);
+		return true;
 	}
 
 	public static void Disconnect() {
@@ -158,7 +192,8 @@ public static class PhotonNetwork {
 			offlineMode = false;
 		}
 		else if (peerState == ConnectionState.Disconnected) return;
-		onlineRoom = null;
+		session++;
+		LeaveOnline();
 		peerState = ConnectionState.Disconnected;
 		clientState = ClientState.Disconnected;
 		Send(b => b.OnDisconnectedFromPhoton());
@@ -168,19 +203,38 @@ public static class PhotonNetwork {
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null) {
 		if (offline) return EnterOfflineRoom("CreateRoom", roomName, roomOptions);
-		return NotReady("CreateRoom");
+		return Request("CreateRoom", () => {
+			if (FindRoom(roomName) != null) Send(b => b.OnPhotonCreateRoomFailed(new object[] { (short)32766, "A game with the specified id already exist." }));
+			else Enter(new Room(roomName, roomOptions), true);
+		});
 	}
 
 	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null) {
 		if (offline) return EnterOfflineRoom("JoinOrCreateRoom", roomName, roomOptions);
-		return NotReady("JoinOrCreateRoom");
+		if (string.IsNullOrEmpty(roomName)) {
+			Debug.LogError("JoinOrCreateRoom failed. A roomname is required. If you don't know one, how will you join?");
+			return false;
+		}
+		return Request("JoinOrCreateRoom", () => {
+			Room r = FindRoom(roomName);
+			if (r == null) Enter(new Room(roomName, roomOptions), true);
+			else if (!r.joinable) Send(b => b.OnPhotonJoinRoomFailed(r.IsOpen ? new object[] { (short)32765, "Game full" } : new object[] { (short)32764, "Game closed" }));
+			else Enter(r, false);
+		});
 	}
 
+	/// <summary>Joins a visible, open room with a free place, else fails with OnPhotonRandomJoinFailed.</summary>
 	public static bool JoinRandomRoom() {
 		if (offline) return EnterOfflineRoom("JoinRandomRoom", "offline room", null);
-		return NotReady("JoinRandomRoom");
+		return Request("JoinRandomRoom", () => {
+			Room r = rooms.FirstOrDefault(x => x.IsVisible && x.joinable);
+			if (r == null) Send(b => b.OnPhotonRandomJoinFailed(new object[] { (short)32760, "No match found" }));
+			else Enter(r, false);
+		});
 	}
 
+	/// <summary>Leaves the room, then returns to the master server over a few frames (OnLeftRoom, then
+	/// OnConnectedToMaster or OnJoinedLobby).</summary>
 	public static bool LeaveRoom(bool becomeInactive = true) {
 		if (offline) {
 			offlineRoom = null;
@@ -191,17 +245,23 @@ public static class PhotonNetwork {
 			Debug.LogWarning($"PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: {connectionStateDetailed}");
 			return false;
 		}
-		return false;
+		LeaveOnline();
+		Steps(() => {
+			Send(b => b.OnLeftRoom());
+			ReachMaster();
+		}, ClientState.Leaving, ClientState.ConnectingToMasterserver);
+		return true;
 	}
 
 	public static void LoadLevel(string levelName) => SceneManager.LoadScene(levelName);
 
-	/// <summary>Events reach the room's other players only; offline there are none.</summary>
+	/// <summary>Events reach the room's other players only, never the sender; offline there are none.</summary>
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options) {
 		if (!inRoom || eventCode >= 200) {
 			Debug.LogWarning("RaiseEvent() failed. Your event is not being sent! Check if your are in a Room and the eventCode must be less than 200 (0..199).");
 			return false;
 		}
+		if (!offline) Debug.Log($"Photon: event {eventCode} ({eventContent ?? "null"}) sent to {otherPlayers.Length} other player(s)");
 		return true;
 	}
 
@@ -225,9 +285,78 @@ public static class PhotonNetwork {
 		return true;
 	}
 
-	static bool NotReady(string op) {
-		Debug.LogError($"{op} failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
-		return false;
+	/// <summary>A matchmaking request to the master server: the client is Joining for a frame, then the answer comes.</summary>
+	static bool Request(string op, Action answer) {
+		if (clientState != ClientState.ConnectedToMaster && clientState != ClientState.JoinedLobby) {
+			Debug.LogError($"{op} failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+			return false;
+		}
+		ClientState back = clientState;
+		Steps(() => {
+			clientState = back;
+			answer();
+		}, ClientState.Joining);
+		return true;
+	}
+
+	static void Enter(Room r, bool created) {
+		if (created) rooms.Add(r);
+		r.Add(player);
+		onlineRoom = r;
+		clientState = ClientState.Joined;
+		if (created) Send(b => b.OnCreatedRoom());
+		Send(b => b.OnJoinedRoom());
+	}
+
+	static void LeaveOnline() {
+		onlineRoom?.Remove(player);
+		onlineRoom = null;
+		player.ID = -1;
+	}
+
+	static void ReachMaster() {
+		peerState = ConnectionState.Connected;
+		if (autoJoinLobby) {
+			clientState = ClientState.JoinedLobby;
+			Send(b => b.OnJoinedLobby());
+		}
+		else {
+			clientState = ClientState.ConnectedToMaster;
+			Send(b => b.OnConnectedToMaster());
+		}
+	}
+
+	/// <summary>Goes through the states one a frame, then runs done; a later connect or disconnect drops the rest.</summary>
+	static void Steps(Action done, params ClientState[] states) {
+		int s = ++session;
+		clientState = states[0];
+		SdkRunner.Run(Walk(s, done, states));
+	}
+
+	static IEnumerator Walk(int s, Action done, ClientState[] states) {
+		for (int i = 1; i <= states.Length; i++) {
+			yield return null;
+			if (s != session) yield break;
+			if (i < states.Length) clientState = states[i];
+			else done();
+		}
+	}
+
+	internal static Room FindRoom(string name) => name == null ? null : rooms.FirstOrDefault(r => r.Name == name);
+
+	/// <summary>Back to a fresh, disconnected client with no rooms on the server (for the host between runs).</summary>
+	internal static void Reset() {
+		session++;
+		offline = automaticallySyncScene = autoJoinLobby = false;
+		offlineRoom = onlineRoom = null;
+		rooms.Clear();
+		peerState = ConnectionState.Disconnected;
+		clientState = ClientState.PeerCreated;
+		player.ID = -1;
+		player.NickName = "";
+		player.CustomProperties.Clear();
+		OnEventCall = null;
+		lastViewSubId = 0;
 	}
 
 	/// <summary>Sends a PUN callback to every PunBehaviour in the scenes, as PUN's SendMonoMessage does.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN's PhotonView, Photon.MonoBehaviour and Photon.PunBehaviour (plain C#, no
-// server): RPCs to All run the [PunRPC] method on the view's object at once; RPCs to others reach
-// nobody while there is no one else in the room.
+// server): RPCs to All run the [PunRPC] method on the view's object at once; online every RPC is also
+// logged with its method and arguments, as what the room's other players (played by the host) receive.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -54,12 +54,15 @@ public class PhotonView : Photon.MonoBehaviour {
 			Debug.LogWarning($"RPCs can only be sent in rooms. Call of \"{methodName}\" gets executed locally only, if at all.");
 		bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer ||
 			target == PhotonTargets.AllBufferedViaServer || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
-		if (here) ExecuteRpc(methodName, parameters ?? new object[0]);
+		parameters ??= new object[0];
+		if (!PhotonNetwork.offlineMode)
+			Debug.Log($"Photon: RPC {methodName}({string.Join(", ", parameters.Select(a => a is string s ? $"\"{s}\"" : a ?? "null"))}) to {target} on view {viewID}");
+		if (here) ExecuteRpc(methodName, parameters);
 	}
 
 	/// <summary>Calls every [PunRPC] method of that name (any access level) whose parameters fit the arguments,
 	/// on each script of this object.</summary>
-	void ExecuteRpc(string methodName, object[] args) {
+	internal void ExecuteRpc(string methodName, object[] args) {
 		int calls = 0;
 		foreach (var script in GetComponents<UnityEngine.MonoBehaviour>()) {
 			var done = new HashSet<MethodInfo>();

@@ -1,12 +1,19 @@
-// Stand-in for the PlayFab client SDK (namespaces PlayFab and PlayFab.ClientModels) (plain C#, no
-// service): no PlayFab service is reachable here, so the client never logs in and every call answers
-// with an error, a frame later as the SDK's callbacks come.
+// Stand-in for the PlayFab client SDK (namespaces PlayFab and PlayFab.ClientModels) (plain C#): the
+// service is played in memory for this process. Accounts are made on a first login by custom id or by
+// Steam ticket (checked against the Steam stand-in), and hold a display name, statistics (each update adds
+// its value) and user data. Every call is answered a frame later, as the SDK's callbacks come. Host.Reset
+// forgets the service (its accounts and login), as it destroys the hidden object the service lives with.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PlayFab.ClientModels;
+using UnityEngine;
 
 namespace PlayFab {
-	public enum PlayFabErrorCode { Unknown = 1, ServiceUnavailable = 1123, NotAuthenticated = 1074 }
+	public enum PlayFabErrorCode {
+		Unknown = 1, InvalidParams = 1000, AccountNotFound = 1001, InvalidSteamTicket = 1010, AccountAlreadyLinked = 1011,
+		LinkedAccountAlreadyClaimed = 1012, NameNotAvailable = 1058, NotAuthenticated = 1074, ServiceUnavailable = 1123,
+	}
 
 	public class PlayFabError {
 		public int HttpCode;
@@ -29,47 +36,172 @@ namespace PlayFab {
 	}
 
 	public static class PlayFabClientAPI {
-		static string sessionTicket;
+		sealed class Account {
+			public string id, name;
+			public DateTime created;
+			public DateTime? firstLogin, lastLogin;
+			public uint dataVersion;
+			public readonly Dictionary<string, int> stats = new Dictionary<string, int>();
+			public readonly Dictionary<string, string> data = new Dictionary<string, string>();
+		}
 
-		public static bool IsClientLoggedIn() => !string.IsNullOrEmpty(sessionTicket);
+		sealed class Service {
+			/// <summary>Accounts by login: "custom:ID" and "steam:STEAMID".</summary>
+			public readonly Dictionary<string, Account> logins = new Dictionary<string, Account>();
+			public readonly List<Account> accounts = new List<Account>();
+			public Account current;
+			public string ticket;
+		}
+
+		sealed class Refusal : Exception {
+			public readonly PlayFabError error;
+			public Refusal(PlayFabErrorCode code, string message) => error = new PlayFabError {
+				HttpCode = code == PlayFabErrorCode.NotAuthenticated ? 401 : code == PlayFabErrorCode.AccountNotFound ? 404 : 400,
+				HttpStatus = code == PlayFabErrorCode.NotAuthenticated ? "Unauthorized" : code == PlayFabErrorCode.AccountNotFound ? "NotFound" : "BadRequest",
+				Error = code, ErrorMessage = message,
+			};
+		}
+
+		static Service svc;
+		static GameObject holder;
+
+		/// <summary>The service; a new empty one once Host.Reset has destroyed the object it lived with.</summary>
+		static Service service {
+			get {
+				if (!holder) {
+					holder = new GameObject("PlayFabService");
+					UnityEngine.Object.DontDestroyOnLoad(holder);
+					svc = new Service();
+				}
+				return svc;
+			}
+		}
+
+		public static bool IsClientLoggedIn() => !string.IsNullOrEmpty(service.ticket);
 
 		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(false, resultCallback, errorCallback, customData);
+			Answer(request, false, (s, r) => Login(s, r.TitleId, string.IsNullOrEmpty(r.CustomId) ? null : "custom:" + r.CustomId, r.CreateAccount == true), resultCallback, errorCallback, customData);
 
 		public static void LoginWithSteam(LoginWithSteamRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(false, resultCallback, errorCallback, customData);
+			Answer(request, false, (s, r) => Login(s, r.TitleId, SteamKey(r.SteamTicket), r.CreateAccount == true), resultCallback, errorCallback, customData);
 
 		public static void LinkCustomID(LinkCustomIDRequest request, Action<LinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => Link(s, string.IsNullOrEmpty(r.CustomId) ? null : "custom:" + r.CustomId, r.ForceLink == true, new LinkCustomIDResult()), resultCallback, errorCallback, customData);
 
 		public static void LinkSteamAccount(LinkSteamAccountRequest request, Action<LinkSteamAccountResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => Link(s, SteamKey(r.SteamTicket), r.ForceLink == true, new LinkSteamAccountResult()), resultCallback, errorCallback, customData);
 
 		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => {
+				string name = r.DisplayName?.Trim();
+				if (name == null || name.Length < 3 || name.Length > 25) throw new Refusal(PlayFabErrorCode.InvalidParams, "DisplayName must be between 3 and 25 characters");
+				if (s.accounts.Any(a => a != s.current && a.name == name)) throw new Refusal(PlayFabErrorCode.NameNotAvailable, "Name not available");
+				s.current.name = name;
+				return new UpdateUserTitleDisplayNameResult { DisplayName = name };
+			}, resultCallback, errorCallback, customData);
 
 		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => {
+				var a = s.current;
+				foreach (var d in r.Data ?? new Dictionary<string, string>()) a.data[d.Key] = d.Value;
+				foreach (string k in r.KeysToRemove ?? new List<string>()) a.data.Remove(k);
+				return new UpdateUserDataResult { DataVersion = ++a.dataVersion };
+			}, resultCallback, errorCallback, customData);
 
+		/// <summary>Adds each value to its statistic (a new statistic starts at 0).</summary>
 		public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => {
+				if (r.Statistics == null || r.Statistics.Any(u => string.IsNullOrEmpty(u?.StatisticName)))
+					throw new Refusal(PlayFabErrorCode.InvalidParams, "Statistics must each have a StatisticName");
+				foreach (var u in r.Statistics) s.current.stats[u.StatisticName] = s.current.stats.GetValueOrDefault(u.StatisticName) + u.Value;
+				return new UpdatePlayerStatisticsResult();
+			}, resultCallback, errorCallback, customData);
 
+		/// <summary>The asked statistics that the player has (all of them when none are named).</summary>
 		public static void GetPlayerStatistics(GetPlayerStatisticsRequest request, Action<GetPlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => new GetPlayerStatisticsResult {
+				Statistics = (r.StatisticNames ?? s.current.stats.Keys.ToList()).Where(s.current.stats.ContainsKey)
+					.Select(n => new StatisticValue { StatisticName = n, Value = s.current.stats[n] }).ToList(),
+			}, resultCallback, errorCallback, customData);
 
 		public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => {
+				var a = !string.IsNullOrEmpty(r.PlayFabId) ? s.accounts.Find(x => x.id == r.PlayFabId)
+					: !string.IsNullOrEmpty(r.TitleDisplayName) ? s.accounts.Find(x => x.name == r.TitleDisplayName)
+					: string.IsNullOrEmpty(r.Username) && string.IsNullOrEmpty(r.Email) ? s.current : null;
+				if (a == null) throw new Refusal(PlayFabErrorCode.AccountNotFound, "Account not found");
+				return new GetAccountInfoResult { AccountInfo = new UserAccountInfo {
+					PlayFabId = a.id, Created = a.created, PrivateInfo = new UserPrivateAccountInfo(),
+					TitleInfo = new UserTitleInfo { DisplayName = a.name, Created = a.created, FirstLogin = a.firstLogin, LastLogin = a.lastLogin },
+				} };
+			}, resultCallback, errorCallback, customData);
 
+		/// <summary>The player's friends: with IncludeSteamFriends, the Steam friends of the account's linked Steam
+		/// user (when that user runs the Steam stand-in) who have accounts.</summary>
 		public static void GetFriendsList(GetFriendsListRequest request, Action<GetFriendsListResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
-			Answer(true, resultCallback, errorCallback, customData);
+			Answer(request, true, (s, r) => {
+				var friends = new List<FriendInfo>();
+				bool linked = Steamworks.SteamStandin.running && s.logins.GetValueOrDefault("steam:" + Steamworks.SteamStandin.user.id) == s.current;
+				if (r.IncludeSteamFriends == true && linked)
+					foreach (var f in Steamworks.SteamStandin.Friends())
+						if (s.logins.TryGetValue("steam:" + f.id, out var a)) friends.Add(new FriendInfo { FriendPlayFabId = a.id, TitleDisplayName = a.name });
+				return new GetFriendsListResult { Friends = friends };
+			}, resultCallback, errorCallback, customData);
 
-		/// <summary>Answers a call on the next frame. There is no service, so the answer is an error:
-		/// not logged in for calls that need a login, unreachable service for the logins.</summary>
-		static void Answer<TResult>(bool needsLogin, Action<TResult> resultCallback, Action<PlayFabError> errorCallback, object customData) {
-			var error = needsLogin && !IsClientLoggedIn()
-				? new PlayFabError { HttpCode = 401, HttpStatus = "Unauthorized", Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method", CustomData = customData }
-				: new PlayFabError { HttpCode = 503, HttpStatus = "ServiceUnavailable", Error = PlayFabErrorCode.ServiceUnavailable, ErrorMessage = "Cannot reach the PlayFab service", CustomData = customData };
-			SdkRunner.NextFrame(() => errorCallback?.Invoke(error));
+		static string SteamKey(string ticket) {
+			ulong id = Steamworks.SteamStandin.TicketUser(ticket);
+			if (id == 0) throw new Refusal(PlayFabErrorCode.InvalidSteamTicket, "Steam API AuthenticateUserTicket error response: Invalid ticket");
+			return "steam:" + id;
+		}
+
+		static LoginResult Login(Service s, string titleId, string key, bool create) {
+			if (string.IsNullOrEmpty(titleId ?? PlayFabSettings.TitleId)) throw new Refusal(PlayFabErrorCode.InvalidParams, "Must have TitleId set to call this method");
+			if (key == null) throw new Refusal(PlayFabErrorCode.InvalidParams, "Invalid input parameters");
+			bool made = !s.logins.TryGetValue(key, out var a);
+			if (made) {
+				if (!create) throw new Refusal(PlayFabErrorCode.AccountNotFound, "User not found");
+				s.accounts.Add(a = s.logins[key] = new Account { id = (s.accounts.Count + 1).ToString("X16"), created = DateTime.UtcNow });
+			}
+			var last = a.lastLogin;
+			a.firstLogin ??= DateTime.UtcNow;
+			a.lastLogin = DateTime.UtcNow;
+			s.current = a;
+			s.ticket = a.id + "-" + Guid.NewGuid().ToString("N");
+			return new LoginResult { PlayFabId = a.id, SessionTicket = s.ticket, NewlyCreated = made, LastLoginTime = last };
+		}
+
+		/// <summary>Links the login to the logged-in account; one login of each kind per account.</summary>
+		static T Link<T>(Service s, string key, bool force, T result) {
+			if (key == null) throw new Refusal(PlayFabErrorCode.InvalidParams, "Invalid input parameters");
+			string kind = key.Substring(0, key.IndexOf(':') + 1);
+			string mine = s.logins.FirstOrDefault(p => p.Value == s.current && p.Key.StartsWith(kind)).Key;
+			if (mine != null && mine != key) throw new Refusal(PlayFabErrorCode.AccountAlreadyLinked, "This account is already linked to another login of this kind");
+			if (s.logins.TryGetValue(key, out var other) && other != s.current && !force)
+				throw new Refusal(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This login is already linked to another account");
+			s.logins[key] = s.current;
+			return result;
+		}
+
+		/// <summary>Answers a call on the next frame: the service does the work then, or refuses it (also when the
+		/// call needs a login and there is none).</summary>
+		static void Answer<TRequest, TResult>(TRequest request, bool needsLogin, Func<Service, TRequest, TResult> work, Action<TResult> resultCallback, Action<PlayFabError> errorCallback, object customData)
+			where TRequest : PlayFabRequestCommon where TResult : PlayFabResultCommon {
+			var s = service;
+			SdkRunner.NextFrame(() => {
+				TResult result;
+				try {
+					if (needsLogin && s.current == null) throw new Refusal(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
+					result = work(s, request);
+				}
+				catch (Refusal r) {
+					r.error.CustomData = customData;
+					errorCallback?.Invoke(r.error);
+					return;
+				}
+				result.Request = request;
+				result.CustomData = customData;
+				resultCallback?.Invoke(result);
+			});
 		}
 	}
 }

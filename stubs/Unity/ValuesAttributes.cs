@@ -71,7 +71,6 @@ namespace UnityEngine.Events {
 		[NonSerialized] List<Delegate> calls;
 		protected List<Delegate> listeners => calls ??= new List<Delegate>();
 		public void RemoveAllListeners() => listeners.Clear();
-		public int GetPersistentEventCount() => 0;
 		protected void Call(params object[] args) {
 			foreach (Delegate d in listeners.ToArray()) {
 				try {
@@ -96,13 +95,6 @@ namespace UnityEngine.Events {
 		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0) => Call(arg0);
 	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase {
-		public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-		public void Invoke(T0 arg0, T1 arg1) => Call(arg0, arg1);
-	}
 }
 
 namespace UnityEngine.Assertions {
@@ -116,14 +108,5 @@ namespace UnityEngine.Assertions {
 			if (!ok) throw new AssertionException("Assertion failure. " + what, message);
 		}
 		public static void IsTrue(bool condition, string message = null) => Check(condition, "Value was False", message);
-		public static void IsFalse(bool condition, string message = null) => Check(!condition, "Value was True", message);
-		public static void IsNull<T>(T value, string message = null) where T : class =>
-			Check(value is Object o ? o == null : value == null, "Value was not Null", message);
-		public static void IsNotNull<T>(T value, string message = null) where T : class =>
-			Check(value is Object o ? o != null : value != null, "Value was Null", message);
-		public static void AreEqual<T>(T expected, T actual, string message = null) =>
-			Check(EqualityComparer<T>.Default.Equals(expected, actual), "Values are not equal. Expected: " + expected + " == " + actual, message);
-		public static void AreNotEqual<T>(T expected, T actual, string message = null) =>
-			Check(!EqualityComparer<T>.Default.Equals(expected, actual), "Values are equal. Expected: " + expected + " != " + actual, message);
 	}
 }

@@ -45,14 +45,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					var v = new Vector2(value * 2 - 1, value * 2 - 1);
-					if (v.sqrMagnitude <= 1) return v;
-				}
-			}
-		}
 	}
 
 	public struct Resolution : IEquatable<Resolution> {
@@ -76,7 +68,6 @@ namespace UnityEngine {
 
 		public static int width => current.width;
 		public static int height => current.height;
-		public static float dpi => 96;
 		public static Resolution[] resolutions => (Resolution[])modes.Clone();
 		public static Resolution currentResolution => current;
 		public static bool fullScreen {
@@ -115,7 +106,6 @@ namespace UnityEngine {
 		}
 		public static string graphicsDeviceName => "Null Device";
 		public static string processorType => Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? "CPU";
-		public static int processorCount => Environment.ProcessorCount;
 		/// <summary>Memory in megabytes.</summary>
 		public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
 	}

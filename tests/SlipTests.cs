@@ -1,0 +1,73 @@
+// The slips of issue 6: each test fails on the first commit's code and passes with the mend.
+// (The Workshop listing's `continue` needs subscribed, installed items, which the Steam stand-in can't give yet.)
+using System.Collections.Generic;
+using Strategy;
+using Strategy.UI;
+using Strategy.UI.Requisition;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class SlipTests : EngineTest {
+	public SlipTests() => UseDataPath(temp);
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void OldMapVersions_KeepTheirMapType(byte version) {
+		string path = MapHeaderTests.WriteMap(temp, "Maps/Custom/old.map", version, w => { if (version == 2) w.Write(0); });
+		Assert.Equal(MapType.custom, LoadAllMaps.LoadMapFile(path, MapType.custom).type);
+	}
+
+	sealed class Human : Player {
+		internal Human(Team t) { team = t; }
+	}
+
+	/// <summary>A requisition menu with empty pools; the local player is blue.</summary>
+	Transform RequisitionMenu() {
+		Player.players = new List<Player> { new Human(Team.blue), new Human(Team.red) };
+		Player.localPlayer = Player.players[0];
+		GameObject g = Inactive("ReqMenu", typeof(ReqMenuManager));
+		Transform blue = new GameObject("BluePool").transform;
+		Set(g.GetComponent<ReqMenuManager>(), "statsList", new UnitStats[0]);
+		Set(g.GetComponent<ReqMenuManager>(), "bluePool", blue);
+		Set(g.GetComponent<ReqMenuManager>(), "redPool", new GameObject("RedPool").transform);
+		g.SetActive(true);
+		return blue;
+	}
+
+	static UnitToken Token(UnitStats stats, Transform parent = null) {
+		var t = Make<UnitToken>(stats.name, parent);
+		t.stats = stats;
+		return t;
+	}
+
+	[Fact]
+	public void TryRemove_AnswersFalseWhenTheArmyHoldsNoneOfThatType() {
+		Transform army = RequisitionMenu();
+		var held = ScriptableObject.CreateInstance<UnitStats>();
+		var asked = ScriptableObject.CreateInstance<UnitStats>();
+		Token(held, army);
+		int points = Player.localPlayer.forcePoints;
+		Assert.False(ReqMenuManager.TryRemove(Token(asked)));
+		Assert.Equal(points, Player.localPlayer.forcePoints);
+	}
+
+	[Fact]
+	public void TryRemove_RefundsOneUnitOfThatType() {
+		Transform army = RequisitionMenu();
+		var stats = ScriptableObject.CreateInstance<UnitStats>();
+		Token(stats, army);
+		Player.localPlayer.pool.Add(stats);
+		int points = Player.localPlayer.forcePoints;
+		Assert.True(ReqMenuManager.TryRemove(Token(stats)));
+		Assert.Equal(points + stats.pointCost, Player.localPlayer.forcePoints);
+		Assert.Empty(Player.localPlayer.pool);
+	}
+
+	public override void Dispose() {
+		Player.players = new List<Player>();
+		Player.localPlayer = null;
+		base.Dispose();
+	}
+}
