@@ -10,8 +10,18 @@ public class MapEditor : MonoBehaviour {
 	/// True while an editor is enabled, so other scripts can tell they run inside the editor.
 	/// </summary>
 	internal static bool live { get; private set; }
-	private void OnEnable() => live = true;
-	private void OnDisable() => live = false;
+	/// <summary>
+	/// The map's units belong to players, so the editor makes two while it is open.
+	/// </summary>
+	private void OnEnable() {
+		live = true;
+		if (Player.players.Count == 0)
+			Player.InitZeroPlayer();
+	}
+	private void OnDisable() {
+		live = false;
+		Player.TerminateGame();
+	}
 	/// <summary>
 	/// Seconds since 1970 (UTC) as local time.
 	/// </summary>

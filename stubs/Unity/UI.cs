@@ -46,7 +46,8 @@ namespace UnityEngine.EventSystems {
 
 namespace UnityEngine {
 	public class CanvasGroup : Behaviour {
-		[field: SerializeField] public float alpha { get; set; } = 1;
+		[SerializeField] float m_Alpha = 1;
+		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 		[field: SerializeField] public bool interactable { get; set; } = true;
 		[field: SerializeField] public bool blocksRaycasts { get; set; } = true;
 	}
