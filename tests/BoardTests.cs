@@ -64,7 +64,7 @@ public class BoardTests : EngineTest {
 	[InlineData("Unit-Infantry", "Unit-Infantry", 'P', 4, 0, 3f)] // half the fighting hit points
 	[InlineData("Unit-Infantry", "Unit-Infantry", 'F', 4, 0, 2.25f)] // less the cover share
 	[InlineData("Unit-Infantry", "Unit-Infantry", 'P', 4, 2, 4f)] // modifier added to the strength
-	[InlineData("Unit-Infantry", "Unit-Infantry", 'P', 4, -8, 0f)] // strength not below 0
+	[InlineData("Unit-ATGun", "Unit-LightTank", 'P', 4, -8, 1f)] // strength not below 0, before armour and pen
 	[InlineData("Unit-Infantry {\"Fury\": true}", "Unit-Infantry", 'P', 4, 0, 5f)] // fury: full hit points
 	[InlineData("Unit-LightTank", "Unit-Artillery", 'P', 4, 0, 5f)] // flanker against an indirect unit: full hit points
 	[InlineData("Unit-LightTank", "Unit-Infantry", 'P', 4, 0, 3f)] // flanker against a direct one: fighting hit points
@@ -81,9 +81,9 @@ public class BoardTests : EngineTest {
 
 	[Fact]
 	public void DirectAttack_PlaysOutOverTime_AndIsAnsweredOnlyFromWithinCounterRange() {
-		Build("PPPP");
+		Build("PFPPPP");
 		DebugTogglesUI.fastAnim = false;
-		Unit a = AddUnit(fixedInfantry, Team.blue, 0), d = AddUnit(fixedInfantry, Team.red, 1);
+		Unit a = AddUnit(fixedInfantry, Team.blue, 0), d = AddUnit(fixedInfantry, Team.red, 1), far = AddUnit(fixedInfantry, Team.red, 5);
 		Unit gun = AddUnit("Unit-ATGun {\"MinSuppressDamage\": 0, \"MaxSuppressDamage\": 0}", Team.blue, 3);
 
 		int start = Time.frameCount;
@@ -93,14 +93,14 @@ public class BoardTests : EngineTest {
 			Assert.False(gun.AttackOrder(d, null));
 			return given;
 		}));
-		Assert.True(Time.frameCount - start >= 60, "two strikes of half a second each");
-		Assert.Equal((5, 1), (d.currentHp, d.suppression));
-		Assert.Equal((8, 1), (a.currentHp, a.suppression)); // answered at fighting strength 5 - 1
+		Assert.InRange(Time.frameCount - start, 60, 62); // two strikes of half a second each
+		Assert.Equal((7, 1), (d.currentHp, d.suppression)); // 3.75 in the forest, cut to 3
+		Assert.Equal((7, 1), (a.currentHp, a.suppression)); // answered at fighting strength 7 - 1
 		Assert.Equal((0, false, false), (a.movePoints, a.canAttack, Unit.busy));
 		Assert.False(a.AttackOrder(d, null));
 
-		Assert.True(Play(done => gun.AttackOrder(d, done))); // two hexes away: out of the infantry's counter range
-		Assert.Equal((1, 8), (d.currentHp, gun.currentHp));
+		Assert.True(Play(done => gun.AttackOrder(far, done))); // two hexes away: out of the infantry's counter range
+		Assert.Equal((6, 8), (far.currentHp, gun.currentHp));
 	}
 
 	[Fact]
@@ -146,11 +146,13 @@ public class BoardTests : EngineTest {
 		HexGrid.CalculateTeamVision();
 		Assert.False(enemy.visible);
 
+		int start = Time.frameCount;
 		Assert.True(Play(done => {
 			bool given = u.MoveOrder(At(2), done);
 			Assert.False(u.MoveOrder(At(2), null));
 			return given;
 		}));
+		Assert.InRange(Time.frameCount - start, 30, 32); // one hex at two hexes a second
 		Assert.Equal((At(1), 0, false), (u.hex, u.movePoints, Unit.busy)); // the forest costs both points
 		Assert.True(enemy.visible);
 		Assert.False(u.MoveOrder(At(2), null));
@@ -174,7 +176,7 @@ public class BoardTests : EngineTest {
 	public void Zones_ScoreAndHealAtTheEndOfTheirTeamsTurn_AndDeployZonesJoinTheirPlayer() {
 		Build("PPPPP");
 		Zone[] zones = {
-			AddZone("Zone-Victory", Team.none, 0), AddZone("Zone-Supply", Team.none, 1),
+			AddZone("Zone-Victory", Team.none, 0), AddZone("Zone-Supply", Team.blue, 1),
 			AddZone("Zone-Deploy", Team.blue, 3), AddZone("Zone-Deploy", Team.blue, 4),
 		};
 		AddUnit("Unit-Infantry", Team.blue, 0);

@@ -24,7 +24,8 @@ namespace UnityEngine {
 
 		public static void Frame() => Loop.Frame();
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Loop.Frame(); }
-		/// <summary>Destroys every object (scene, DontDestroyOnLoad and assets), forgets registered scenes and resources,
+		/// <summary>Destroys every scene and DontDestroyOnLoad object (assets stay alive, as they do in a player, though
+		/// they are no longer registered: scripts may have cached them), forgets registered scenes and resources,
 		/// resets Time, Input, the hover state and the analytics events; [RuntimeInitializeOnLoadMethod]s run again after the next first load.</summary>
 		public static void Reset() => Loop.Reset();
 	}
@@ -308,7 +309,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Reset() {
-			foreach (GameObject g in GameObject.all.ToArray()) if (!g.destroyed && g.transform.parent is null) Kill(g);
+			foreach (GameObject g in GameObject.all.ToArray()) if (!g.destroyed && g.transform.parent is null && !g.isAsset) Kill(g);
 			GameObject.all.Clear();
 			coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingStart.Clear();
 			lastHover = pressed = null;
