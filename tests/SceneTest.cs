@@ -3,7 +3,6 @@
 using System.IO;
 using Example;
 using Strategy;
-using UnityEngine;
 using Xunit;
 
 public abstract class SceneTest : EngineTest {
@@ -12,7 +11,7 @@ public abstract class SceneTest : EngineTest {
 	protected SceneTest() {
 		data = Path.Combine(temp, "data");
 		foreach (string dir in new[] { "Resources", "Maps" })
-			Copy(Path.Combine(Application.dataPath, dir), Path.Combine(data, dir));
+			Copy(Path.Combine(BoardWorld.Src(), dir), Path.Combine(data, dir));
 		UseDataPath(data);
 		MapManager.selectedMap = null;
 		MapManager.activeMission = null;

@@ -1,15 +1,36 @@
 // The slips of issue 6: each test fails on the first commit's code and passes with the mend.
-// (The Workshop listing's `continue` needs subscribed, installed items, which the Steam stand-in can't give yet.)
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Strategy;
 using Strategy.UI;
 using Strategy.UI.Requisition;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("engine")]
 public class SlipTests : EngineTest {
+	readonly string steamStandin = Environment.GetEnvironmentVariable("STEAM_STANDIN");
+
 	public SlipTests() => UseDataPath(temp);
+
+	[Fact]
+	public void WorkshopListing_GoesOnPastAnItemNotInstalled() {
+		string steam = Path.Combine(temp, "steam");
+		Directory.CreateDirectory(steam);
+		File.WriteAllText(Path.Combine(steam, "user.json"), "{\"id\": 1, \"name\": \"Me\"}");
+		MapHeaderTests.WriteMap(steam, "workshop/1/a.map", 1);
+		File.WriteAllText(Path.Combine(steam, "workshop/1/.notinstalled"), "");
+		MapHeaderTests.WriteMap(steam, "workshop/2/b.map", 1);
+		Environment.SetEnvironmentVariable("STEAM_STANDIN", steam);
+		MapTypeToggle.workshopShown = true;
+		// The map list scene (Steam starts with the first scene load)
+		Example.Program.Setup();
+		SceneManager.LoadScene("CustomMapSelection");
+		Host.Frame();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<UIMapInfo>());
+	}
 
 	[Theory]
 	[InlineData(1)]
@@ -66,6 +87,7 @@ public class SlipTests : EngineTest {
 	}
 
 	public override void Dispose() {
+		Environment.SetEnvironmentVariable("STEAM_STANDIN", steamStandin);
 		Player.players = new List<Player>();
 		Player.localPlayer = null;
 		base.Dispose();
