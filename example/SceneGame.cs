@@ -23,6 +23,8 @@ namespace Example {
 		internal static bool random;
 
 		internal static void Register() {
+			ai = "Cal1";
+			random = false;
 			SceneManager.Register("Game", Build);
 			RegisterTests();
 		}
