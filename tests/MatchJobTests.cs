@@ -16,20 +16,9 @@ public class MatchJobTests : SceneTest {
 	const string river = "Maps/Included/River Crossing.map";
 
 	public MatchJobTests() {
-		// The fader's static instance outlives the engine reset: a copy destroyed by an earlier test would swallow fades
-		typeof(SolriVia.ScreenFader).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-		BoardWorld.Clear();
 		Random.InitState(7);
 	}
 
-	public override void Dispose() {
-		BoardWorld.Clear();
-		base.Dispose();
-	}
-
-	static string Scene => SceneManager.GetActiveScene().name;
-	/// <summary>The line of the output that starts with start, trimmed ("" when none).</summary>
-	static string Line(string output, string start) => output.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start)) ?? "";
 	static string Board => Run("print board");
 	static string Players => Run("print players");
 	/// <summary>A left click where the mouse is (on the board, after a cell command).</summary>

@@ -16,16 +16,7 @@ using Xunit;
 public class MenuJobTests : SceneTest {
 	readonly string language = LocalizationManager.CurrentLanguageCode;
 
-	/// <summary>Statics that outlive the engine reset: the fader's instance (a copy destroyed by an earlier test's reset
-	/// swallows every fade, and so every scene change) and the players of an earlier test's match.</summary>
-	public MenuJobTests() {
-		typeof(SolriVia.ScreenFader).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-		Player.TerminateGame();
-	}
-
-	static string Scene => SceneManager.GetActiveScene().name;
 	static int Score => PlayerPrefs.GetInt("MissionPoints", 0);
-	static string Line(string output, string start) => output.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(start));
 	static float Volume(string bus) { RuntimeManager.GetBus(bus).getVolume(out float v); return v; }
 
 	[Fact]
@@ -207,7 +198,6 @@ public class MenuJobTests : SceneTest {
 		QualitySettings.shadowResolution = ShadowResolution.High;
 		QualitySettings.masterTextureLimit = 0;
 		LocalizationManager.CurrentLanguageCode = language;
-		MapTypeToggle.includedShown = MapTypeToggle.customShown = MapTypeToggle.workshopShown = true;
 		// The account's name given in the options and the experience of the campaign win
 		foreach (var (name, value) in new (string, object)[] { ("playerName", null), ("accountExp", 0), ("previousAccountExp", 0) })
 			typeof(SolriVia.PlayFabManager).GetProperty(name).SetValue(null, value);

@@ -18,8 +18,6 @@ public class OnlineJobTests : SceneTest {
 	readonly string steamStandin = Environment.GetEnvironmentVariable("STEAM_STANDIN");
 	const string tab = "MultiplayerCanvas/MultiplayerTab/";
 
-	public OnlineJobTests() => MapTypeToggle.includedShown = MapTypeToggle.customShown = MapTypeToggle.workshopShown = true;
-
 	static string Text(string path) => Example.Commands.Find(path).GetComponent<Text>().text;
 	static bool Shown(string path) => Example.Commands.Find(path).activeInHierarchy;
 
@@ -128,8 +126,6 @@ public class OnlineJobTests : SceneTest {
 
 	public override void Dispose() {
 		Environment.SetEnvironmentVariable("STEAM_STANDIN", steamStandin);
-		Player.players = new List<Player>();
-		Player.localPlayer = null;
 		base.Dispose();
 	}
 }
