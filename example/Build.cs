@@ -80,6 +80,13 @@ namespace Example {
 			return t;
 		}
 
+		/// <summary>A Text put into owner's field, as the inspector wires it.</summary>
+		public static Text Field(Component owner, string field, Transform parent, string name, string text = "") {
+			Text t = Text(parent, name, text);
+			Set(owner, field, t);
+			return t;
+		}
+
 		public static Image Image(Transform parent, string name) => UI(name, parent).AddComponent<Image>();
 
 		public static Button Button(Transform parent, string name, UnityAction onClick = null, string label = null) {

@@ -66,14 +66,14 @@ namespace Example {
 			return mm;
 		}
 
-		/// <summary>The camera rig, the event system, the line pools, colours and music.</summary>
-		internal static CamRig World(string music) {
+		/// <summary>The camera rig: the main camera between its zoomed-out (up) and zoomed-in (down) places.</summary>
+		internal static CamRig Rig(Vector3 upAt, Vector3 downAt) {
 			GameObject rig = Obj("CamRig");
 			CamRig cr = Add<CamRig>(rig);
 			Transform up = Obj("CamUp", rig.transform).transform, down = Obj("CamDown", rig.transform).transform;
-			up.localPosition = new Vector3(0, 9, -6);
+			up.localPosition = upAt;
 			up.localRotation = Quaternion.Euler(55, 0, 0);
-			down.localPosition = new Vector3(0, 4, -3.5f);
+			down.localPosition = downAt;
 			down.localRotation = Quaternion.Euler(45, 0, 0);
 			Set(cr, "camUpTransform", up);
 			Set(cr, "camDownTransform", down);
@@ -82,7 +82,12 @@ namespace Example {
 			Add<Camera>(cam);
 			cam.transform.localPosition = up.localPosition;
 			cam.transform.localRotation = up.localRotation;
+			return cr;
+		}
 
+		/// <summary>The camera rig, the event system, the line pools, colours and music.</summary>
+		internal static CamRig World(string music) {
+			CamRig cr = Rig(new Vector3(0, 9, -6), new Vector3(0, 4, -3.5f));
 			Add<EventSystem>(Obj("EventSystem"));
 			Add<MovePathPool>(Obj("MovePathPool"));
 			Add<AttackArcPool>(Obj("AttackArcPool"));
@@ -100,11 +105,6 @@ namespace Example {
 			return c;
 		}
 
-		static Text Field(Component owner, string field, Transform parent, string name, string text = "") {
-			Text t = Text(parent, name, text);
-			Set(owner, field, t);
-			return t;
-		}
 		static Image ImageField(Component owner, string field, Transform parent, string name) {
 			Image i = Image(parent, name);
 			Set(owner, field, i);

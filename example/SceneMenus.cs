@@ -47,18 +47,6 @@ namespace Example {
 			Set(Add<SetMusicMix>(Obj("Music")), "musicEvent", music);
 		}
 
-		static RectTransform MenuCanvas() {
-			RectTransform c = Canvas("Canvas");
-			c.sizeDelta = new Vector2(1920, 1080);
-			Add<DefineMe.UIScale>(c.gameObject);
-			return c;
-		}
-
-		static Text Field(Component owner, string field, Transform parent, string name, string text = "") {
-			Text t = Text(parent, name, text);
-			Set(owner, field, t);
-			return t;
-		}
 		static Button ButtonField(Component owner, string field, Transform parent, string name, string label) {
 			Button b = Button(parent, name, null, label);
 			Set(owner, field, b);
@@ -122,7 +110,7 @@ namespace Example {
 			Set(tc, "exhaust", Add<ParticleSystem>(Obj("Exhaust", tank.transform)));
 			Set(tc, "speed", 1f);
 
-			RectTransform c = MenuCanvas();
+			RectTransform c = SceneGame.HudCanvas("Canvas");
 			Add<CanvasGroup>(c.gameObject);
 			Add<ToggleCanvasGroup>(c.gameObject);
 			Text title = Text(c, "Title", "Hex Strategy");
@@ -142,7 +130,7 @@ namespace Example {
 
 		static void CustomMapSelection() {
 			Common("event:/Music/Menu");
-			RectTransform c = MenuCanvas();
+			RectTransform c = SceneGame.HudCanvas("Canvas");
 			GameObject sel = UI("MapSelection", c);
 			CustomMapManager cm = Add<CustomMapManager>(sel);
 
@@ -185,23 +173,10 @@ namespace Example {
 			Common("event:/Music/Campaign", false);
 
 			// The camera rig that pans over the campaign map and zooms to a chosen pin
-			GameObject rig = Obj("CamRig");
-			CamRig cr = Add<CamRig>(rig);
-			Transform up = Obj("CamUp", rig.transform).transform, down = Obj("CamDown", rig.transform).transform;
-			up.localPosition = new Vector3(0, 12, -8);
-			up.localRotation = Quaternion.Euler(55, 0, 0);
-			down.localPosition = new Vector3(0, 6, -4);
-			down.localRotation = Quaternion.Euler(45, 0, 0);
-			Set(cr, "camUpTransform", up);
-			Set(cr, "camDownTransform", down);
-			GameObject cam = Obj("Main Camera", rig.transform);
-			cam.tag = "MainCamera";
-			Add<Camera>(cam);
-			cam.transform.localPosition = up.localPosition;
-			cam.transform.localRotation = up.localRotation;
+			SceneGame.Rig(new Vector3(0, 12, -8), new Vector3(0, 6, -4));
 
 			// The canvas first: the pins' pings go under its pool as they wake
-			RectTransform c = MenuCanvas();
+			RectTransform c = SceneGame.HudCanvas("Canvas");
 			Add<CanvasManager>(c.gameObject);
 			Set(Add<PinPingPool>(UI("PinPings", c).gameObject), "prefab", PrefabOf<PinPing>("PinPing"));
 
@@ -244,7 +219,7 @@ namespace Example {
 
 		static void RequisitionMenu() {
 			Common("event:/Music/Menu");
-			RectTransform c = MenuCanvas();
+			RectTransform c = SceneGame.HudCanvas("Canvas");
 			Add<ShowSelectedMapPreview>(UI("MapPreview", c).AddComponent<RawImage>().gameObject);
 			Add<UIMapNameDisplay>(Text(c, "MapName", "Random Map").gameObject);
 

@@ -192,11 +192,6 @@ public class MenuJobTests : SceneTest {
 	}
 
 	public override void Dispose() {
-		Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
-		QualitySettings.vSyncCount = 1;
-		QualitySettings.shadows = ShadowQuality.All;
-		QualitySettings.shadowResolution = ShadowResolution.High;
-		QualitySettings.masterTextureLimit = 0;
 		LocalizationManager.CurrentLanguageCode = language;
 		// The account's name given in the options and the experience of the campaign win
 		foreach (var (name, value) in new (string, object)[] { ("playerName", null), ("accountExp", 0), ("previousAccountExp", 0) })

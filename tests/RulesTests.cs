@@ -302,15 +302,6 @@ public class OptionTests : EngineTest {
 		Assert.Equal(Environment.UserName, name.GetComponent<InputField>().text);
 		Assert.Equal((-1, -1f, "none"), (PlayerPrefs.GetInt("EdgePanning", -1), PlayerPrefs.GetFloat("AnimSpeed", -1), PlayerPrefs.GetString("PlayerName", "none")));
 	}
-
-	public override void Dispose() {
-		Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
-		QualitySettings.vSyncCount = 1;
-		QualitySettings.shadows = ShadowQuality.All;
-		QualitySettings.shadowResolution = ShadowResolution.High;
-		QualitySettings.masterTextureLimit = 0;
-		base.Dispose();
-	}
 }
 
 [Collection("engine")]
