@@ -169,7 +169,7 @@ namespace Example {
 			Victory(hud);
 		}
 
-		static void Commanders() {
+		internal static void Commanders() {
 			GameObject root = Obj("Commanders");
 			Add<CommanderManager>(root);
 			foreach (string team in new[] { "Blue", "Red" }) {

@@ -26,12 +26,7 @@ namespace Example {
 			SceneManager.Register("RequisitionMenu", RequisitionMenu);
 		}
 
-		static T Asset<T>(string name) where T : Object {
-			T a = Resources.Load<T>(name);
-			if (!a) Debug.LogError("Example: no resource " + name);
-			return a;
-		}
-		static T PrefabOf<T>(string name) where T : Component => Asset<GameObject>(name)?.GetComponent<T>();
+		static T PrefabOf<T>(string name) where T : Component => SceneGame.Stats<GameObject>(name)?.GetComponent<T>();
 
 		static UnityAction Load(string scene, float time = 1.5f, string msg = "Loading...") => () => ScreenFader.FadeThenLoad(time, msg, scene);
 
@@ -115,7 +110,7 @@ namespace Example {
 			Add<ToggleCanvasGroup>(c.gameObject);
 			Text title = Text(c, "Title", "Hex Strategy");
 			Set(Add<GC_SetTextColour>(title.gameObject), "colourEnumMask", (int)ColourList.TextStandardWhite);
-			Set(Add<DisplayVersionNumber>(Text(c, "Version").gameObject), "versionFile", Asset<TextAsset>("Version"));
+			Set(Add<DisplayVersionNumber>(Text(c, "Version").gameObject), "versionFile", SceneGame.Stats<TextAsset>("Version"));
 			Add<CheckNewVersion>(Text(c, "NewVersion", "A new version is available").gameObject);
 
 			Transform buttons = UI("Buttons", c).transform;
@@ -229,7 +224,7 @@ namespace Example {
 			Add<PhotonView>(pool);
 			ReqMenuManager rm = Add<ReqMenuManager>(pool);
 			Set(rm, "tokenPrefab", PrefabOf<UnitToken>("UnitToken"));
-			Set(rm, "statsList", System.Array.ConvertAll(new[] { "Unit-Infantry", "Unit-Artillery", "Unit-LightTank", "Unit-ATGun" }, Asset<UnitStats>));
+			Set(rm, "statsList", System.Array.ConvertAll(new[] { "Unit-Infantry", "Unit-Artillery", "Unit-LightTank", "Unit-ATGun" }, SceneGame.Stats<UnitStats>));
 			Set(rm, "bluePool", blue);
 			Set(rm, "redPool", red);
 
@@ -259,18 +254,7 @@ namespace Example {
 			OptionsButton(c);
 
 			// The two commanders looking on
-			GameObject cms = Obj("Commanders");
-			Add<CommanderManager>(cms);
-			foreach (string team in new[] { "Blue", "Red" }) {
-				GameObject g = Obj("Commander-" + team, cms.transform);
-				Commander co = Add<Commander>(g);
-				co.stats = Asset<CommanderStats>("Commander-" + team);
-				Add<Camera>(Obj("Cam", g.transform));
-				GameObject bubble = UI("Bubble", g.transform);
-				Set(co, "cg", Add<CanvasGroup>(bubble));
-				Set(co, "speechBubble", Add<Image>(bubble));
-				Field(co, "text", bubble.transform, "Text");
-			}
+			SceneGame.Commanders();
 		}
 	}
 }
