@@ -49,10 +49,14 @@ public class BoardTests : EngineTest {
 		Assert.Equal((true, false), (near.visible, far.visible));
 
 		DebugTogglesUI.showVision = true;
-		HexGrid.CalculateTeamVision();
-		Color Shade(int x) => At(x).debug.transform.Find("DebugHex").GetComponent<Renderer>().material.color;
+		Host.Frame();
+		GameObject Overlay(int x) => At(x).debug.transform.Find("DebugHex").gameObject;
+		Color Shade(int x) => Overlay(x).GetComponent<Renderer>().material.color;
 		Assert.Equal((0f, 1f), (Shade(3).r, Shade(3).g));
 		Assert.Equal((1f, 0f), (Shade(4).r, Shade(4).g));
+		DebugTogglesUI.showVision = false;
+		Host.Frame();
+		Assert.False(Overlay(3).activeSelf);
 
 		DebugTogglesUI.showFog = false;
 		HexGrid.CalculateTeamVision();

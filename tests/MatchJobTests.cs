@@ -287,7 +287,7 @@ public class MatchJobTests : SceneTest {
 		Assert.EndsWith("unit Infantry red hp 10/10 str 10 mp 2 sup 0 hidden fog", Line(Board, "7,4"));
 		Assert.Equal("3,4 Plains", Line(Board, "3,4"));
 
-		Run("set Canvas/DebugPanel/Vision on", "set Canvas/DebugPanel/Fog off");
+		Run("set Canvas/DebugPanel/Vision on", "set Canvas/DebugPanel/Fog off", "frames 1");
 		Assert.DoesNotContain("fog", Board);
 		Assert.DoesNotContain("hidden", Board);
 		Assert.Contains("DebugHex\n", Run("print Board/Hexes/Hex 7,4")); // the vision overlay shows

@@ -18,6 +18,10 @@ namespace Strategy {
 		/// Whether the local player sees this hex (set by HexGrid.CalculateTeamVision).
 		/// </summary>
 		internal bool revealed = true;
+		/// <summary>
+		/// Whether one of the local player's units sees this hex (set by HexGrid.CalculateTeamVision).
+		/// </summary>
+		internal bool seen;
 
 		private HexDebug _debug;
 		internal HexDebug debug => _debug ? _debug : _debug = GetComponentInChildren<HexDebug>(true);
@@ -63,12 +67,19 @@ namespace Strategy {
 		#region Debug overlays
 
 		private bool coordsShown, gridShown = true;
+		private static readonly Color seenColour = new Color(0, 1, 0, .3f), unseenColour = new Color(1, 0, 0, .3f);
+		private Color visionShown = Color.clear;
 
 		private void Update() {
 			// Only changes are applied, so the path costs written into the debug label stay.
 			if (coordsShown != DebugTogglesUI.showCoords && debug) {
 				coordsShown = DebugTogglesUI.showCoords;
 				debug.Log(coordsShown ? $"{gridLoc.x},{gridLoc.y}" : string.Empty);
+			}
+			Color vision = !DebugTogglesUI.showVision ? Color.clear : seen ? seenColour : unseenColour;
+			if (vision != visionShown && debug) {
+				visionShown = vision;
+				debug.SetColor(vision);
 			}
 			if (gridShown != DebugTogglesUI.showGrid) {
 				gridShown = DebugTogglesUI.showGrid;

@@ -95,9 +95,8 @@ namespace Strategy {
 			foreach (Hex h in table.Values) {
 				if (!h)
 					continue;
-				h.revealed = !DebugTogglesUI.showFog || local == null || localSeen.Contains(h);
-				if (DebugTogglesUI.showVision && h.debug)
-					h.debug.SetColor(localSeen.Contains(h) ? new Color(0, 1, 0, .3f) : new Color(1, 0, 0, .3f));
+				h.seen = localSeen.Contains(h);
+				h.revealed = !DebugTogglesUI.showFog || local == null || h.seen;
 			}
 			foreach (Unit u in Unit.allUnits) {
 				if (u)
