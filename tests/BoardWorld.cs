@@ -1,4 +1,4 @@
-// Builds boards for the board tests the way MapManager does: prefabs as assets, then Hex.Create, Zone.Create and
+// Builds boards for the board tests the way MapManager does: example/'s prefabs, then Hex.Create, Zone.Create and
 // Unit.Create with the stat blocks of src/Resources, and the players of Player.InitSinglePlayer (blue, the local
 // player, against the AI) with blue to move.
 using System;
@@ -8,11 +8,8 @@ using Strategy;
 using UnityEngine;
 
 static class BoardWorld {
-	static Hex hexPrefab;
-	static Unit unitPrefab;
-	static Zone zonePrefab;
 	static int viewId;
-	static readonly string[] terrains = { "Hex-Plains", "Hex-Forest", "Hex-Hill", "Hex-Lake", "Hex-Line-River" };
+	static readonly string[] terrains = Example.SceneGame.hexNames;
 
 	/// <summary>The src/ folder beside this file's folder, whose Resources hold the stat blocks (the test binaries may
 	/// be built anywhere).</summary>
@@ -25,33 +22,13 @@ static class BoardWorld {
 		TurnManager.activePlayerIndex = 0;
 		DebugTogglesUI.fastAnim = true;
 
-		GameObject h = GameObject.CreatePrefab("Hex");
-		hexPrefab = h.AddComponent<Hex>();
-		GameObject debug = Child(h.transform, "HexDebug", typeof(HexDebug));
-		Child(debug.transform, "Label", typeof(TextMesh));
-		Child(debug.transform, "DebugArrow");
-		Child(debug.transform, "DebugHex", typeof(MeshRenderer));
-		GameObject u = GameObject.CreatePrefab("Unit");
-		u.AddComponent<PhotonView>();
-		unitPrefab = u.AddComponent<Unit>();
-		zonePrefab = GameObject.CreatePrefab("Zone").AddComponent<Zone>();
-		GameObject line = GameObject.CreatePrefab("PerimeterLine");
-		line.AddComponent<LineRenderer>();
-		line.AddComponent<PerimeterLine>();
-		Resources.Register("PerimeterLine", line);
+		Example.Prefabs.Register();
 
 		string[] lines = rows.Split('/');
 		for (int y = 0; y < lines.Length; y++)
 			for (int x = 0; x < lines[y].Length; x++)
-				Hex.Create(hexPrefab, Resources.Load<HexStats>(terrains["PFHLR".IndexOf(lines[y][x])]), new Vector3Int(x, y, 0), HexGrid.grid.transform);
+				Hex.Create(Example.Prefabs.hex, Resources.Load<HexStats>(terrains["PFHLR".IndexOf(lines[y][x])]), new Vector3Int(x, y, 0), HexGrid.grid.transform);
 		Host.Frame();
-	}
-
-	static GameObject Child(Transform parent, string name, params Type[] components) {
-		var g = new GameObject(name);
-		g.transform.SetParent(parent);
-		foreach (Type t in components) g.AddComponent(t);
-		return g;
 	}
 
 	/// <summary>A stat block by asset name, or a copy of it with the fields of a JSON object that follows the name.</summary>
@@ -66,10 +43,10 @@ static class BoardWorld {
 	}
 
 	internal static Unit AddUnit(string stats, Team team, int x, int y = 0) =>
-		Unit.Create(unitPrefab, Stats(stats), team, new Vector3Int(x, y, 0), ++viewId, null);
+		Unit.Create(Example.Prefabs.unit, Stats(stats), team, new Vector3Int(x, y, 0), ++viewId, null);
 
 	internal static Zone AddZone(string stats, Team team, int x, int y = 0) =>
-		Zone.Create(zonePrefab, Resources.Load<ZoneStats>(stats), team, new Vector3Int(x, y, 0), null);
+		Zone.Create(Example.Prefabs.zone, Resources.Load<ZoneStats>(stats), team, new Vector3Int(x, y, 0), null);
 
 	internal static Hex At(int x, int y = 0) => HexGrid.table[new Vector3Int(x, y, 0)];
 
