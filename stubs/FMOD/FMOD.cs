@@ -88,7 +88,7 @@ namespace FMODUnity {
 	/// <summary>Plays the event at path Event: here it only keeps its playing state and parameters.</summary>
 	public class StudioEventEmitter : MonoBehaviour {
 		public string Event = "";
-		EventInstance instance;
+		[System.NonSerialized] EventInstance instance;
 
 		public void Play() {
 			if (string.IsNullOrEmpty(Event)) return;

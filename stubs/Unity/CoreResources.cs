@@ -122,7 +122,7 @@ namespace UnityEngine {
 				foreach (JsonElement x in e.EnumerateArray()) l.Add(Read(x, t.GetGenericArguments()[0], null));
 				return l;
 			}
-			object o = existing ?? (t == typeof(Color) ? new Color(0, 0, 0, 1) : Copier.New(t));
+			object o = t == typeof(Color) ? new Color(0, 0, 0, 1) : existing ?? Copier.New(t);
 			ReadInto(o, e);
 			return o;
 		}

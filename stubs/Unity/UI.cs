@@ -198,7 +198,7 @@ namespace UnityEngine.UI {
 		[field: SerializeField] public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		[field: SerializeField] public Text textComponent { get; set; }
 		[field: SerializeField] public Graphic placeholder { get; set; }
-		bool focused;
+		[System.NonSerialized] bool focused;
 		[SerializeField] string value = "";
 
 		public string text {

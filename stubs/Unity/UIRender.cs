@@ -111,15 +111,12 @@ namespace UnityEngine {
 		[field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
 		public float aspect => Screen.height > 0 ? Screen.width / (float)Screen.height : 1;
 
+		/// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
 		public static Camera main {
 			get {
-				Camera first = null;
-				foreach (Camera c in FindObjectsOfType<Camera>()) {
-					if (!c.isActiveAndEnabled) continue;
-					if (c.CompareTag("MainCamera")) return c;
-					first ??= c;
-				}
-				return first;
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+				return null;
 			}
 		}
 
