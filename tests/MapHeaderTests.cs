@@ -29,7 +29,7 @@ public class MapHeaderTests : EngineTest {
 	[Fact]
 	public void Version1_ReadsNameCreatorAndTimeOnly() {
 		MapInfo m = LoadAllMaps.LoadMapFile(WriteMap(temp, "Maps/a.map", 1), MapType.custom);
-		Assert.Equal(("Ridge", "Ann", 1600000000, "Maps/a.map"), (m.name, m.creator, m.unixTime, m.path));
+		Assert.Equal(("Ridge", "Ann", 1600000000, "Maps/a.map", MapType.custom), (m.name, m.creator, m.unixTime, m.path, m.type));
 		Assert.Null(m.preview);
 		Assert.Equal(-1, m.reqPoints);
 	}
@@ -37,7 +37,7 @@ public class MapHeaderTests : EngineTest {
 	[Fact]
 	public void Version2_AddsAPointFilteredPreview() {
 		MapInfo m = LoadAllMaps.LoadMapFile(WriteMap(temp, "Maps/a.map", 2, Preview(8, 8)), MapType.custom);
-		Assert.Equal("Ridge", m.name);
+		Assert.Equal(("Ridge", MapType.custom), (m.name, m.type));
 		Assert.NotNull(m.preview);
 		Assert.Equal(FilterMode.Point, m.preview.filterMode);
 		Assert.Equal(-1, m.reqPoints);

@@ -1,4 +1,5 @@
-// The slips of issue 6: each test fails on the first commit's code and passes with the mend.
+// The slips of issue 6: each test fails on the first commit's code and passes with the mend (the map type that
+// version 1 and 2 headers lost is checked with those headers in MapHeaderTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,14 +31,6 @@ public class SlipTests : EngineTest {
 		SceneManager.LoadScene("CustomMapSelection");
 		Host.Frame();
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<UIMapInfo>());
-	}
-
-	[Theory]
-	[InlineData(1)]
-	[InlineData(2)]
-	public void OldMapVersions_KeepTheirMapType(byte version) {
-		string path = MapHeaderTests.WriteMap(temp, "Maps/Custom/old.map", version, w => { if (version == 2) w.Write(0); });
-		Assert.Equal(MapType.custom, LoadAllMaps.LoadMapFile(path, MapType.custom).type);
 	}
 
 	sealed class Human : Player {
