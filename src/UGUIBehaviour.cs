@@ -24,7 +24,7 @@ public class UGUIBehaviour : SuperBehaviour {
 	internal CanvasGroup cg => _cg ? _cg : _cg = GetComponent<CanvasGroup>();
 	internal RectTransform trans2D => _trans2D ? _trans2D : _trans2D = GetComponent<RectTransform>();
 	/// <summary>
-	/// True in a networked match: Photon connected and not in offline mode.
+	/// True in a networked match (ArcaneBehaviour.online).
 	/// </summary>
-	internal static bool online => !PhotonNetwork.offlineMode && PhotonNetwork.connectedAndReady;
+	internal static bool online => Strategy.ArcaneBehaviour.online;
 }

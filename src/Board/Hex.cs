@@ -89,6 +89,18 @@ namespace Strategy {
 			}
 		}
 
+		/// <summary>
+		/// Clears the path cost a search wrote into the debug label (back to the coordinates when
+		/// they are shown).
+		/// </summary>
+		internal void UnsetCost() {
+			if (!debug)
+				return;
+			debug.UnsetCost();
+			if (coordsShown)
+				debug.Log($"{gridLoc.x},{gridLoc.y}");
+		}
+
 		#endregion
 
 		#region Mouse
@@ -114,15 +126,12 @@ namespace Strategy {
 			mouseOverPath.Unset();
 		}
 
-		private static Unit localSelection =>
-			Unit.selected && Player.localPlayer != null && Unit.selected.team == Player.localPlayer.team ? Unit.selected : null;
-
 		private void OnMouseEnter() {
 			hot = this;
 			TerrainPanel.SetHover(this);
 			if (!Unit.hot)
 				UnitPanel.TerrainHover(this);
-			Unit u = localSelection;
+			Unit u = Unit.localSelection;
 			if (u && !Unit.busy)
 				ShowPath(u.PlanPath(this));
 		}
@@ -145,12 +154,11 @@ namespace Strategy {
 			Player local = Player.localPlayer;
 			if (local == null)
 				return;
-			hot = this;
 			if (DeploymentUI.selected && local.deployZones.Any(z => z && z.gridLoc == gridLoc)) {
 				DeploymentUI.TryDeploy();
 				return;
 			}
-			Unit u = localSelection;
+			Unit u = Unit.localSelection;
 			if (u && local.isMyTurn)
 				u.MoveOrder(this, null);
 		}

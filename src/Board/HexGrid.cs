@@ -74,6 +74,8 @@ namespace Strategy {
 		/// fog is off) and hides the other team's units standing in the dark.
 		/// </summary>
 		internal static void CalculateTeamVision() {
+			Player local = Player.localPlayer;
+			HashSet<Hex> localSeen = null;
 			foreach (Player p in Player.players) {
 				var seen = new HashSet<Hex>();
 				foreach (Unit u in p.units) {
@@ -88,14 +90,14 @@ namespace Strategy {
 				}
 				p.visibleTerrain = new Hex[seen.Count];
 				seen.CopyTo(p.visibleTerrain);
+				if (p == local)
+					localSeen = seen;
 			}
 
-			Player local = Player.localPlayer;
-			var localSeen = new HashSet<Hex>(local != null ? local.visibleTerrain : new Hex[0]);
 			foreach (Hex h in table.Values) {
 				if (!h)
 					continue;
-				h.seen = localSeen.Contains(h);
+				h.seen = localSeen != null && localSeen.Contains(h);
 				h.revealed = !DebugTogglesUI.showFog || local == null || h.seen;
 			}
 			foreach (Unit u in Unit.allUnits) {

@@ -72,11 +72,19 @@ namespace Strategy {
 		}
 
 		private void OnDestroy() {
+			Unlist();
+			if (ordering)
+				busy = false;
+		}
+
+		/// <summary>
+		/// Out of allUnits and its player's units (Die does it at once, as Destroy waits for the
+		/// frame's end; OnDestroy for units destroyed other ways).
+		/// </summary>
+		private void Unlist() {
 			allUnits.Remove(this);
 			if (team != Team.none)
 				myPlayer?.units.Remove(this);
-			if (ordering)
-				busy = false;
 		}
 
 		#region Turns
@@ -108,8 +116,7 @@ namespace Strategy {
 		internal static void Deselect() {
 			selected = null;
 			UnitPanel.HideSelected();
-			Hex.HidePath();
-			HideArc();
+			HideGuides();
 		}
 
 		/// <summary>
@@ -166,8 +173,7 @@ namespace Strategy {
 
 		private IEnumerator Attack(Unit defender, Action callback) {
 			busy = ordering = true;
-			HideArc();
-			Hex.HidePath();
+			HideGuides();
 			bool indirect = stats.attackType == UnitStats.ATTACKTYPE.indirect;
 			Aim(defender);
 			if (!DebugTogglesUI.fastAnim)
@@ -181,7 +187,6 @@ namespace Strategy {
 			}
 			// Nothing below yields, so it runs even when this unit has just died.
 			busy = ordering = false;
-			HexGrid.CalculateTeamVision();
 			callback?.Invoke();
 		}
 
@@ -219,25 +224,27 @@ namespace Strategy {
 		/// </summary>
 		private void Die(Unit killer) {
 			AnalyticsManager.SubmitUnitKilled(killer, this);
-			allUnits.Remove(this);
-			myPlayer?.units.Remove(this);
+			Unlist();
 			if (selected == this)
 				Deselect();
-			if (hot == this) {
-				hot = null;
-				UnitPanel.HideHover();
-				HideArc();
-			}
+			OnMouseExit();
 			PlayFMODAt(stats.dieSoundEvent);
 			Destroy(gameObject);
 			Player winner = killer.myPlayer;
 			if (winner != null)
 				winner.victoryPoints++;
+			// Of an attack, only a death changes what anyone sees.
+			HexGrid.CalculateTeamVision();
 		}
 
 		#endregion
 
 		#region Move
+
+		/// <summary>
+		/// The hexes whose debug labels show the last search's costs.
+		/// </summary>
+		private static readonly List<Hex> costsShown = new List<Hex>();
 
 		/// <summary>
 		/// The hexes this unit would walk towards destination, starting with its own: the
@@ -282,9 +289,15 @@ namespace Strategy {
 				}
 			}
 			if (DebugTogglesUI.showPathCost) {
+				foreach (Hex h in costsShown) {
+					if (h && !cost.ContainsKey(h))
+						h.UnsetCost();
+				}
+				costsShown.Clear();
 				foreach (var kv in cost) {
 					if (kv.Key.debug)
 						kv.Key.debug.SetCost(kv.Value, 0, cameFrom.TryGetValue(kv.Key, out Hex f) ? f.transform : null);
+					costsShown.Add(kv.Key);
 				}
 			}
 			if (!cameFrom.ContainsKey(destination))
@@ -325,8 +338,7 @@ namespace Strategy {
 		private IEnumerator Move(List<Hex> path, Action callback) {
 			busy = ordering = true;
 			movedThisTurn = true;
-			Hex.HidePath();
-			HideArc();
+			HideGuides();
 			if (anim)
 				anim.SetBool("Moving", true);
 			for (int i = 1; i < path.Count; i++) {
@@ -404,14 +416,27 @@ namespace Strategy {
 			mouseOverArc.Unset();
 		}
 
+		/// <summary>
+		/// Clears the mouse-over path and attack arc.
+		/// </summary>
+		private static void HideGuides() {
+			Hex.HidePath();
+			HideArc();
+		}
+
+		/// <summary>
+		/// The selected unit when it is the local player's, else null.
+		/// </summary>
+		internal static Unit localSelection =>
+			selected && Player.localPlayer != null && selected.team == Player.localPlayer.team ? selected : null;
+
 		private void OnMouseEnter() {
 			if (!visible)
 				return;
 			hot = this;
 			UnitPanel.SetHover(this);
-			Unit s = selected;
-			if (s && s != this && s.team != team && Player.localPlayer != null && s.team == Player.localPlayer.team &&
-			    HexGrid.Rangefind(s, this)) {
+			Unit s = localSelection;
+			if (s && s.team != team && HexGrid.Rangefind(s, this)) {
 				mouseOverArc.Set(s.pos, pos);
 				arcShown = true;
 			}
@@ -432,9 +457,8 @@ namespace Strategy {
 		private void OnMouseOver() {
 			if (!visible || !Input.GetMouseButtonUp(0) || (eventSystem && eventSystem.IsPointerOverGameObject()))
 				return;
-			Player local = Player.localPlayer;
-			Unit s = selected;
-			if (local != null && s && s.team == local.team && local.isMyTurn && team != s.team)
+			Unit s = localSelection;
+			if (s && Player.localPlayer.isMyTurn && team != s.team)
 				s.AttackOrder(this, null);
 			else
 				Select();

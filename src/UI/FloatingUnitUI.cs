@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 namespace Strategy.UI {
 /// <summary>
-/// A unit's floating hit point label: follows the unit, is hidden while the unit's hex is not
-/// revealed, and removes itself once the unit is gone.
+/// A unit's floating hit point label: follows the unit, is hidden while the unit is hidden in
+/// the fog, and removes itself once the unit is gone.
 /// </summary>
 public class FloatingUnitUI : FloatingEntity {
 	private Unit unit;
@@ -22,7 +22,7 @@ public class FloatingUnitUI : FloatingEntity {
 			return;
 		}
 		base.LateUpdate();
-		bool shown = unit.hex && unit.hex.revealed;
+		bool shown = unit.visible;
 		foreach (Graphic g in graphics)
 			g.enabled = shown;
 		if (hp)
