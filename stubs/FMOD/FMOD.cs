@@ -1,16 +1,14 @@
 // Stand-in for the FMOD Studio API (FMOD, FMOD.Studio) and its Unity integration (FMODUnity) (plain C#,
-// no audio): buses, event instances and emitters keep the state set on them and play nothing.
+// no audio): buses keep their volume, event instances and emitters whether they are playing; nothing is played.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace FMOD {
-	public enum RESULT { OK, ERR_INVALID_HANDLE, ERR_INVALID_PARAM }
+	public enum RESULT { OK }
 }
 
 namespace FMOD.Studio {
-	public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
-
-	public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+	public enum STOP_MODE { ALLOWFADEOUT }
 
 	public class Bus {
 		float volume = 1;
@@ -27,44 +25,13 @@ namespace FMOD.Studio {
 	}
 
 	public class EventInstance {
-		internal readonly string path;
-		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-		PLAYBACK_STATE state = PLAYBACK_STATE.STOPPED;
-		bool released;
+		bool playing;
 
-		internal EventInstance(string path) => this.path = path;
-
-		public RESULT start() => Set(PLAYBACK_STATE.PLAYING);
-		public RESULT stop(STOP_MODE mode) => Set(PLAYBACK_STATE.STOPPED);
-
-		public RESULT release() {
-			released = true;
-			return RESULT.OK;
-		}
-
-		public bool isValid() => !released;
-
-		public RESULT getPlaybackState(out PLAYBACK_STATE state) {
-			state = this.state;
-			return released ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-		}
+		public RESULT start() { playing = true; return RESULT.OK; }
+		public RESULT stop(STOP_MODE mode) { playing = false; return RESULT.OK; }
 
 		/// <summary>True while started and not stopped.</summary>
-		public bool IsPlaying() => !released && state == PLAYBACK_STATE.PLAYING;
-
-		public RESULT setParameterByName(string name, float value) {
-			parameters[name] = value;
-			return RESULT.OK;
-		}
-
-		public RESULT getParameterByName(string name, out float value) =>
-			parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_INVALID_PARAM;
-
-		RESULT Set(PLAYBACK_STATE s) {
-			if (released) return RESULT.ERR_INVALID_HANDLE;
-			state = s;
-			return RESULT.OK;
-		}
+		public bool IsPlaying() => playing;
 	}
 }
 
@@ -80,29 +47,18 @@ namespace FMODUnity {
 			return b;
 		}
 
-		public static EventInstance CreateInstance(string path) => new EventInstance(path);
+		public static EventInstance CreateInstance(string path) => new EventInstance();
 
 		public static void PlayOneShot(string path, Vector3 position = default) { }
 	}
 
-	/// <summary>Plays the event at path Event: here it only keeps its playing state and parameters.</summary>
+	/// <summary>The emitter of the event at path Event: it keeps its parameters and whether it plays; nothing is heard.</summary>
 	public class StudioEventEmitter : MonoBehaviour {
 		public string Event = "";
-		[System.NonSerialized] EventInstance instance;
+		[System.NonSerialized] readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+		[System.NonSerialized] bool playing;
 
-		public void Play() {
-			if (string.IsNullOrEmpty(Event)) return;
-			instance ??= RuntimeManager.CreateInstance(Event);
-			instance.start();
-		}
-
-		public void Stop() => instance?.stop(STOP_MODE.ALLOWFADEOUT);
-
-		public bool IsPlaying() => instance != null && instance.IsPlaying();
-
-		public void SetParameter(string name, float value) {
-			instance ??= RuntimeManager.CreateInstance(Event);
-			instance.setParameterByName(name, value);
-		}
+		public void Play() => playing = true;
+		public void SetParameter(string name, float value) => parameters[name] = value;
 	}
 }

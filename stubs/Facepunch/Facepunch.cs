@@ -17,11 +17,9 @@ namespace Facepunch.Steamworks {
 		public bool IsValid => !disposed && SteamStandin.running;
 		public uint AppId { get; }
 		public ulong SteamId => IsValid ? SteamStandin.user.id : 0;
-		public string Username => IsValid ? SteamStandin.user.name : null;
 		public Friends Friends { get; } = new Friends();
 		public Workshop Workshop { get; } = new Workshop();
 		public Overlay Overlay { get; } = new Overlay();
-		public Auth Auth { get; } = new Auth();
 
 		public Client(uint appId) {
 			if (Instance != null)
@@ -42,9 +40,7 @@ namespace Facepunch.Steamworks {
 	public class SteamFriend {
 		public ulong Id { get; internal set; }
 		public string Name { get; internal set; }
-		public bool IsOnline { get; internal set; }
 		internal bool inThisGame;
-		public bool IsPlaying => inThisGame || CurrentAppId != 0;
 		public bool IsPlayingThisGame => inThisGame || CurrentAppId != 0 && CurrentAppId == Client.Instance?.AppId;
 		public ulong CurrentAppId { get; internal set; }
 	}
@@ -53,13 +49,10 @@ namespace Facepunch.Steamworks {
 		/// <summary>The user's friends as the Steam client has them now (friends.json).</summary>
 		public IEnumerable<SteamFriend> AllFriends => SteamStandin.running
 			? SteamStandin.Friends().Select(p => new SteamFriend {
-				Id = p.id, Name = p.name, IsOnline = p.online, inThisGame = p.online && p.playingThisGame,
+				Id = p.id, Name = p.name, inThisGame = p.online && p.playingThisGame,
 				CurrentAppId = p.online ? p.appId : 0,
 			}).ToList()
 			: new List<SteamFriend>();
-
-		public void Refresh() { }
-		public SteamFriend Get(ulong steamid) => AllFriends.FirstOrDefault(f => f.Id == steamid);
 	}
 
 	public class Overlay {
@@ -67,24 +60,8 @@ namespace Facepunch.Steamworks {
 		public void OpenUrl(string url) => UnityEngine.Debug.Log("Steam overlay opens " + url);
 	}
 
-	public class Auth {
-		public class Ticket : IDisposable {
-			public byte[] Data;
-			public uint Handle;
-			public void Cancel() { }
-			public void Dispose() => Cancel();
-		}
-
-		/// <summary>A ticket for this session; null when Steam is not running.</summary>
-		public Ticket GetAuthSessionTicket() {
-			if (!SteamStandin.running) return null;
-			var data = SteamStandin.Ticket(out uint handle);
-			return new Ticket { Data = data, Handle = handle };
-		}
-	}
-
 	public class Workshop {
-		public enum ItemType { Community = 0, Microtransaction = 1, Collection = 2, Art = 3, Video = 4, Screenshot = 5 }
+		public enum ItemType { Community = 0 }
 
 		public int NumSubscribedItems => SteamStandin.Subscribed().Count;
 
@@ -98,11 +75,9 @@ namespace Facepunch.Steamworks {
 
 		public Item GetItem(ulong itemid) => new Item(itemid);
 
-		public Editor CreateItem(uint workshopUploadAppId, ItemType type) => new Editor { Type = type };
+		public Editor CreateItem(uint workshopUploadAppId, ItemType type) => new Editor();
 
 		public class Item {
-			public ulong Id { get; }
-			public string Title => SteamStandin.running ? SteamStandin.ItemTitle(Id) : null;
 			/// <summary>Whether the item's folder is there without the ".notinstalled" mark.</summary>
 			public bool Installed => Directory != null && Directory.Exists && !File.Exists(Path.Combine(Directory.FullName, ".notinstalled"));
 			public bool Downloading { get; internal set; }
@@ -111,7 +86,6 @@ namespace Facepunch.Steamworks {
 			public DirectoryInfo Directory { get; }
 
 			public Item(ulong id) {
-				Id = id;
 				if (SteamStandin.running) Directory = new DirectoryInfo(SteamStandin.ItemDir(id));
 			}
 
@@ -139,10 +113,9 @@ namespace Facepunch.Steamworks {
 		}
 
 		public class Editor {
-			public enum VisibilityType { Public = 0, FriendsOnly = 1, Private = 2 }
+			public enum VisibilityType { Public = 0 }
 
 			public ulong Id { get; internal set; }
-			public ItemType? Type { get; set; }
 			public string Title, Description, Folder, PreviewImage, ChangeNote;
 			public VisibilityType? Visibility;
 			public bool Publishing { get; internal set; }

@@ -69,11 +69,6 @@ namespace I2.Loc {
 	public class Localize : MonoBehaviour {
 		public string mTerm = "";
 
-		public string Term {
-			get => mTerm;
-			set => SetTerm(value);
-		}
-
 		public void SetTerm(string primary) {
 			mTerm = primary ?? "";
 			OnLocalize(true);

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon {
 	public class Hashtable : Dictionary<object, object> {
-		public Hashtable() { }
-		public Hashtable(int capacity) : base(capacity) { }
-
 		public new object this[object key] {
 			get => TryGetValue(key, out object v) ? v : null;
 			set => base[key] = value;

@@ -10,45 +10,34 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, AllViaServer }
 
-public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+public enum ConnectionState { Disconnected, Connecting, Connected }
 
 public enum ClientState {
 	PeerCreated, ConnectingToNameServer, ConnectedToNameServer, Authenticating, ConnectingToMasterserver,
-	ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving, Disconnecting, Disconnected
+	ConnectedToMaster, Joining, Joined, Leaving, Disconnected
 }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
 public class TypedLobby {
-	public string Name;
 	public static readonly TypedLobby Default = new TypedLobby();
 }
 
 public class RoomOptions {
 	public bool IsVisible { get; set; } = true;
-	public bool IsOpen { get; set; } = true;
-	public byte MaxPlayers { get; set; }
 	public Hashtable CustomRoomProperties { get; set; }
-	public string[] CustomRoomPropertiesForLobby { get; set; }
 }
 
-public class RaiseEventOptions {
-	public static readonly RaiseEventOptions Default = new RaiseEventOptions();
-}
+public class RaiseEventOptions { }
 
-public class RoomInfo {
-	public string Name { get; internal set; }
-	public byte MaxPlayers { get; set; }
+public class Room {
+	public string Name { get; }
 	public bool IsOpen { get; set; } = true;
 	public bool IsVisible { get; set; } = true;
 	public Hashtable CustomProperties { get; } = new Hashtable();
-	public virtual int PlayerCount => 0;
-}
-
-public class Room : RoomInfo {
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal int masterClientId;
 	int lastActor;
@@ -56,15 +45,12 @@ public class Room : RoomInfo {
 	internal Room(string name, RoomOptions options) {
 		Name = name ?? Guid.NewGuid().ToString();
 		if (options == null) return;
-		IsOpen = options.IsOpen;
 		IsVisible = options.IsVisible;
-		MaxPlayers = options.MaxPlayers;
 		PhotonNetwork.Merge(CustomProperties, options.CustomRoomProperties);
 	}
 
-	public override int PlayerCount => players.Count;
+	public int PlayerCount => players.Count;
 
-	internal bool joinable => IsOpen && (MaxPlayers == 0 || PlayerCount < MaxPlayers);
 	internal bool Has(PhotonPlayer p) => players.Exists(x => ReferenceEquals(x, p));
 
 	/// <summary>The player enters with the next actor number; the first one in is the master client.</summary>
@@ -84,7 +70,7 @@ public class Room : RoomInfo {
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false) =>
 		PhotonNetwork.Merge(CustomProperties, propertiesToSet);
 
-	public override string ToString() => $"Room: '{Name}' {(IsVisible ? "visible" : "hidden")},{(IsOpen ? "open" : "closed")} {MaxPlayers} max, {PlayerCount} players";
+	public override string ToString() => $"Room: '{Name}' {(IsVisible ? "visible" : "hidden")},{(IsOpen ? "open" : "closed")} {PlayerCount} players";
 }
 
 public class PhotonPlayer {
@@ -98,8 +84,6 @@ public class PhotonPlayer {
 		ID = actorID;
 		NickName = name;
 	}
-
-	public bool IsMasterClient => PhotonNetwork.room is Room r && r.masterClientId == ID;
 
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false) =>
 		PhotonNetwork.Merge(CustomProperties, propertiesToSet);
@@ -120,9 +104,6 @@ public static class PhotonNetwork {
 	/// <summary>Called with every event that reaches this client (RaiseEvent of another player).</summary>
 	public static EventCallback OnEventCall;
 	public static bool automaticallySyncScene;
-	/// <summary>Whether the client joins the default lobby on reaching the master server (OnJoinedLobby instead of
-	/// OnConnectedToMaster), as PUN does when its server settings ask for it (they don't by default).</summary>
-	public static bool autoJoinLobby;
 	public static readonly PhotonPlayer player = new PhotonPlayer(true, -1, "");
 
 	/// <summary>The rooms on the (in-process) server, each while someone is in it.</summary>
@@ -154,7 +135,7 @@ public static class PhotonNetwork {
 
 	public static bool connected => offline || peerState == ConnectionState.Connected;
 	public static bool connectedAndReady => offline ||
-		connected && (clientState == ClientState.ConnectedToMaster || clientState == ClientState.JoinedLobby || clientState == ClientState.Joined);
+		connected && (clientState == ClientState.ConnectedToMaster || clientState == ClientState.Joined);
 	public static ConnectionState connectionState => offline ? ConnectionState.Connected : peerState;
 	public static ClientState connectionStateDetailed =>
 		offline ? (offlineRoom != null ? ClientState.Joined : ClientState.ConnectedToMaster) : clientState;
@@ -167,11 +148,10 @@ public static class PhotonNetwork {
 		set => player.NickName = value;
 	}
 
-	public static PhotonPlayer[] playerList => room == null ? new[] { player } : room.players.ToArray();
 	public static PhotonPlayer[] otherPlayers => room == null ? new PhotonPlayer[0] : room.players.Where(p => !p.IsLocal).ToArray();
 
 	/// <summary>Connects over a few frames (name server, authentication, master server), then sends
-	/// OnConnectedToMaster, or OnJoinedLobby when autoJoinLobby is set.</summary>
+	/// OnConnectedToMaster.</summary>
 	public static bool ConnectUsingSettings(string gameVersion) {
 		if (offline) {
 			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
@@ -218,23 +198,23 @@ public static class PhotonNetwork {
 		return Request("JoinOrCreateRoom", () => {
 			Room r = FindRoom(roomName);
 			if (r == null) Enter(new Room(roomName, roomOptions), true);
-			else if (!r.joinable) Send(b => b.OnPhotonJoinRoomFailed(r.IsOpen ? new object[] { (short)32765, "Game full" } : new object[] { (short)32764, "Game closed" }));
+			else if (!r.IsOpen) Send(b => b.OnPhotonJoinRoomFailed(new object[] { (short)32764, "Game closed" }));
 			else Enter(r, false);
 		});
 	}
 
-	/// <summary>Joins a visible, open room with a free place, else fails with OnPhotonRandomJoinFailed.</summary>
+	/// <summary>Joins a visible, open room, else fails with OnPhotonRandomJoinFailed.</summary>
 	public static bool JoinRandomRoom() {
 		if (offline) return EnterOfflineRoom("JoinRandomRoom", "offline room", null);
 		return Request("JoinRandomRoom", () => {
-			Room r = rooms.FirstOrDefault(x => x.IsVisible && x.joinable);
+			Room r = rooms.FirstOrDefault(x => x.IsVisible && x.IsOpen);
 			if (r == null) Send(b => b.OnPhotonRandomJoinFailed(new object[] { (short)32760, "No match found" }));
 			else Enter(r, false);
 		});
 	}
 
 	/// <summary>Leaves the room, then returns to the master server over a few frames (OnLeftRoom, then
-	/// OnConnectedToMaster or OnJoinedLobby).</summary>
+	/// OnConnectedToMaster).</summary>
 	public static bool LeaveRoom(bool becomeInactive = true) {
 		if (offline) {
 			offlineRoom = null;
@@ -276,34 +256,32 @@ public static class PhotonNetwork {
 			Debug.LogError($"{op} failed. In offline mode you still have to leave a room to enter another.");
 			return false;
 		}
-		offlineRoom = new Room(roomName, options);
-		player.ID = 1;
-		offlineRoom.players.Add(player);
-		offlineRoom.masterClientId = player.ID;
-		Send(b => b.OnCreatedRoom());
-		Send(b => b.OnJoinedRoom());
+		Enter(new Room(roomName, options), true);
 		return true;
 	}
 
 	/// <summary>A matchmaking request to the master server: the client is Joining for a frame, then the answer comes.</summary>
 	static bool Request(string op, Action answer) {
-		if (clientState != ClientState.ConnectedToMaster && clientState != ClientState.JoinedLobby) {
+		if (clientState != ClientState.ConnectedToMaster) {
 			Debug.LogError($"{op} failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
 			return false;
 		}
-		ClientState back = clientState;
 		Steps(() => {
-			clientState = back;
+			clientState = ClientState.ConnectedToMaster;
 			answer();
 		}, ClientState.Joining);
 		return true;
 	}
 
+	/// <summary>The local player enters the room: offline it is the local room, online one on the server.</summary>
 	static void Enter(Room r, bool created) {
-		if (created) rooms.Add(r);
 		r.Add(player);
-		onlineRoom = r;
-		clientState = ClientState.Joined;
+		if (offline) offlineRoom = r;
+		else {
+			if (created) rooms.Add(r);
+			onlineRoom = r;
+			clientState = ClientState.Joined;
+		}
 		if (created) Send(b => b.OnCreatedRoom());
 		Send(b => b.OnJoinedRoom());
 	}
@@ -316,14 +294,8 @@ public static class PhotonNetwork {
 
 	static void ReachMaster() {
 		peerState = ConnectionState.Connected;
-		if (autoJoinLobby) {
-			clientState = ClientState.JoinedLobby;
-			Send(b => b.OnJoinedLobby());
-		}
-		else {
-			clientState = ClientState.ConnectedToMaster;
-			Send(b => b.OnConnectedToMaster());
-		}
+		clientState = ClientState.ConnectedToMaster;
+		Send(b => b.OnConnectedToMaster());
 	}
 
 	/// <summary>Goes through the states one a frame, then runs done; a later connect or disconnect drops the rest.</summary>
@@ -347,7 +319,7 @@ public static class PhotonNetwork {
 	/// <summary>Back to a fresh, disconnected client with no rooms on the server (for the host between runs).</summary>
 	internal static void Reset() {
 		session++;
-		offline = automaticallySyncScene = autoJoinLobby = false;
+		offline = automaticallySyncScene = false;
 		offlineRoom = onlineRoom = null;
 		rooms.Clear();
 		peerState = ConnectionState.Disconnected;

@@ -1,9 +1,8 @@
 // Host-only companion of the Photon PUN stand-in (no PUN counterpart): plays the other player of this process's
 // rooms, so that the game's online code meets an opponent. The peer hosts a room, joins the local player's room,
-// raises events, sends RPCs, loads a level as master client and leaves; what it sends reaches the local client.
+// raises events, sends RPCs and leaves; what it sends reaches the local client.
 using ExitGames.Client.Photon;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class PhotonPeer {
 	/// <summary>The remote player played by the host, while it is in a room; else null.</summary>
@@ -11,11 +10,11 @@ public static class PhotonPeer {
 
 	static Room room => player == null ? null : PhotonNetwork.rooms.Find(r => r.Has(player));
 
-	/// <summary>A remote player named <paramref name="name"/> joins the local player's (online) room if it is open
-	/// with a free place: OnPhotonPlayerConnected. Returns that player, or null when it can't join.</summary>
+	/// <summary>A remote player named <paramref name="name"/> joins the local player's (online) room if it is open:
+	/// OnPhotonPlayerConnected. Returns that player, or null when it can't join.</summary>
 	public static PhotonPlayer Join(string name) {
 		Room r = PhotonNetwork.offlineMode ? null : PhotonNetwork.room;
-		if (r == null || !r.joinable) {
+		if (r == null || !r.IsOpen) {
 			Debug.LogWarning(r == null ? "PhotonPeer.Join: the local player is in no online room." : $"PhotonPeer.Join: {r} can't be joined.");
 			return null;
 		}
@@ -55,14 +54,6 @@ public static class PhotonPeer {
 		if (!WithLocal("RPC")) return;
 		Debug.Log($"Photon: {player} sent RPC {methodName} to view {view.viewID}");
 		view.ExecuteRpc(methodName, parameters ?? new object[0]);
-	}
-
-	/// <summary>The peer, as master client, loads a level: the local client follows when automaticallySyncScene is set.</summary>
-	public static void LoadLevel(string levelName) {
-		if (!WithLocal("LoadLevel")) return;
-		Debug.Log($"Photon: {player} loads '{levelName}'");
-		if (!player.IsMasterClient) Debug.LogWarning("PhotonPeer.LoadLevel: the peer is not the master client; nobody follows.");
-		else if (PhotonNetwork.automaticallySyncScene) SceneManager.LoadScene(levelName);
 	}
 
 	/// <summary>The peer leaves its room: OnPhotonPlayerDisconnected when the local player is in it.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN's PhotonView, Photon.MonoBehaviour and Photon.PunBehaviour (plain C#, no
+// Stand-in for Photon PUN's PhotonView and Photon.PunBehaviour (plain C#, no
 // server): RPCs to All run the [PunRPC] method on the view's object at once; online every RPC is also
 // logged with its method and arguments, as what the room's other players (played by the host) receive.
 using System.Collections.Generic;
@@ -8,11 +8,6 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 namespace Photon {
-	public class MonoBehaviour : UnityEngine.MonoBehaviour {
-		PhotonView pvCache;
-		public PhotonView photonView => pvCache ? pvCache : pvCache = GetComponent<PhotonView>();
-	}
-
 	/// <summary>Receives PUN's callbacks as overridable methods.</summary>
 	public class PunBehaviour : MonoBehaviour {
 		public virtual void OnConnectedToMaster() { }
@@ -29,21 +24,8 @@ namespace Photon {
 	}
 }
 
-public class PhotonView : Photon.MonoBehaviour {
-	int id;
-	public int ownerId;
-
-	/// <summary>Setting the id also sets the owner: the actor number is viewID / MAX_VIEW_IDS.</summary>
-	public int viewID {
-		get => id;
-		set {
-			id = value;
-			ownerId = value / PhotonNetwork.MAX_VIEW_IDS;
-		}
-	}
-
-	public bool isMine => ownerId == PhotonNetwork.player.ID || ownerId == 0 && PhotonNetwork.isMasterClient;
-	public PhotonPlayer owner => PhotonPlayer.Find(ownerId);
+public class PhotonView : MonoBehaviour {
+	public int viewID { get; set; }
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) {
 		if (!PhotonNetwork.connected) {
@@ -52,8 +34,7 @@ public class PhotonView : Photon.MonoBehaviour {
 		}
 		if (PhotonNetwork.room == null)
 			Debug.LogWarning($"RPCs can only be sent in rooms. Call of \"{methodName}\" gets executed locally only, if at all.");
-		bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer ||
-			target == PhotonTargets.AllBufferedViaServer || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
+		bool here = target == PhotonTargets.All || target == PhotonTargets.AllViaServer;
 		parameters ??= new object[0];
 		if (!PhotonNetwork.offlineMode)
 			Debug.Log($"Photon: RPC {methodName}({string.Join(", ", parameters.Select(a => a is string s ? $"\"{s}\"" : a ?? "null"))}) to {target} on view {viewID}");

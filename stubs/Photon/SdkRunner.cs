@@ -1,4 +1,4 @@
-// Helper shared by the SDK stand-ins in this assembly (Photon, PlayFab, Pixelplacement): a hidden
+// Helper shared by the SDK stand-ins in this assembly (Photon, PlayFab, Steam, Pixelplacement): a hidden
 // object that survives scene loads and runs their frame-by-frame work as coroutines.
 using System;
 using System.Collections;
@@ -7,7 +7,9 @@ using UnityEngine;
 internal sealed class SdkRunner : MonoBehaviour {
 	static SdkRunner inst;
 
-	static SdkRunner instance {
+	/// <summary>The runner, made anew when there is none (after Host.Reset destroyed it): a stand-in that keeps state
+	/// for one run compares it with the runner it started with.</summary>
+	internal static SdkRunner instance {
 		get {
 			if (!inst) {
 				var go = new GameObject("SdkRunner");

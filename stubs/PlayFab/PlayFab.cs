@@ -2,37 +2,15 @@
 // service is played in memory for this process. Accounts are made on a first login by custom id or by
 // Steam ticket (checked against the Steam stand-in), and hold a display name, statistics (each update adds
 // its value) and user data. Every call is answered a frame later, as the SDK's callbacks come. Host.Reset
-// forgets the service (its accounts and login), as it destroys the hidden object the service lives with.
+// forgets the service (its accounts and login), as it destroys the SdkRunner the service was made with.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using PlayFab.ClientModels;
-using UnityEngine;
 
 namespace PlayFab {
-	public enum PlayFabErrorCode {
-		Unknown = 1, InvalidParams = 1000, AccountNotFound = 1001, InvalidSteamTicket = 1010, AccountAlreadyLinked = 1011,
-		LinkedAccountAlreadyClaimed = 1012, NameNotAvailable = 1058, NotAuthenticated = 1074, ServiceUnavailable = 1123,
-	}
-
 	public class PlayFabError {
-		public int HttpCode;
-		public string HttpStatus;
-		public PlayFabErrorCode Error;
 		public string ErrorMessage;
-		public Dictionary<string, List<string>> ErrorDetails;
-		public object CustomData;
-
-		public string GenerateErrorReport() {
-			var report = ErrorMessage ?? "";
-			if (ErrorDetails != null)
-				foreach (var d in ErrorDetails) report += "\n" + d.Key + ": " + string.Join(", ", d.Value);
-			return report;
-		}
-	}
-
-	public static class PlayFabSettings {
-		public static string TitleId;
 	}
 
 	public static class PlayFabClientAPI {
@@ -40,7 +18,6 @@ namespace PlayFab {
 			public string id, name;
 			public DateTime created;
 			public DateTime? firstLogin, lastLogin;
-			public uint dataVersion;
 			public readonly Dictionary<string, int> stats = new Dictionary<string, int>();
 			public readonly Dictionary<string, string> data = new Dictionary<string, string>();
 		}
@@ -55,22 +32,17 @@ namespace PlayFab {
 
 		sealed class Refusal : Exception {
 			public readonly PlayFabError error;
-			public Refusal(PlayFabErrorCode code, string message) => error = new PlayFabError {
-				HttpCode = code == PlayFabErrorCode.NotAuthenticated ? 401 : code == PlayFabErrorCode.AccountNotFound ? 404 : 400,
-				HttpStatus = code == PlayFabErrorCode.NotAuthenticated ? "Unauthorized" : code == PlayFabErrorCode.AccountNotFound ? "NotFound" : "BadRequest",
-				Error = code, ErrorMessage = message,
-			};
+			public Refusal(string message) => error = new PlayFabError { ErrorMessage = message };
 		}
 
 		static Service svc;
-		static GameObject holder;
+		static SdkRunner runner;
 
-		/// <summary>The service; a new empty one once Host.Reset has destroyed the object it lived with.</summary>
+		/// <summary>The service; a new empty one once Host.Reset has destroyed the SdkRunner it was made with.</summary>
 		static Service service {
 			get {
-				if (!holder) {
-					holder = new GameObject("PlayFabService");
-					UnityEngine.Object.DontDestroyOnLoad(holder);
+				if (runner != SdkRunner.instance) {
+					runner = SdkRunner.instance;
 					svc = new Service();
 				}
 				return svc;
@@ -94,8 +66,8 @@ namespace PlayFab {
 		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
 			Answer(request, true, (s, r) => {
 				string name = r.DisplayName?.Trim();
-				if (name == null || name.Length < 3 || name.Length > 25) throw new Refusal(PlayFabErrorCode.InvalidParams, "DisplayName must be between 3 and 25 characters");
-				if (s.accounts.Any(a => a != s.current && a.name == name)) throw new Refusal(PlayFabErrorCode.NameNotAvailable, "Name not available");
+				if (name == null || name.Length < 3 || name.Length > 25) throw new Refusal("DisplayName must be between 3 and 25 characters");
+				if (s.accounts.Any(a => a != s.current && a.name == name)) throw new Refusal("Name not available");
 				s.current.name = name;
 				return new UpdateUserTitleDisplayNameResult { DisplayName = name };
 			}, resultCallback, errorCallback, customData);
@@ -105,14 +77,14 @@ namespace PlayFab {
 				var a = s.current;
 				foreach (var d in r.Data ?? new Dictionary<string, string>()) a.data[d.Key] = d.Value;
 				foreach (string k in r.KeysToRemove ?? new List<string>()) a.data.Remove(k);
-				return new UpdateUserDataResult { DataVersion = ++a.dataVersion };
+				return new UpdateUserDataResult();
 			}, resultCallback, errorCallback, customData);
 
 		/// <summary>Adds each value to its statistic (a new statistic starts at 0).</summary>
 		public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
 			Answer(request, true, (s, r) => {
 				if (r.Statistics == null || r.Statistics.Any(u => string.IsNullOrEmpty(u?.StatisticName)))
-					throw new Refusal(PlayFabErrorCode.InvalidParams, "Statistics must each have a StatisticName");
+					throw new Refusal("Statistics must each have a StatisticName");
 				foreach (var u in r.Statistics) s.current.stats[u.StatisticName] = s.current.stats.GetValueOrDefault(u.StatisticName) + u.Value;
 				return new UpdatePlayerStatisticsResult();
 			}, resultCallback, errorCallback, customData);
@@ -126,13 +98,11 @@ namespace PlayFab {
 
 		public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null) =>
 			Answer(request, true, (s, r) => {
-				var a = !string.IsNullOrEmpty(r.PlayFabId) ? s.accounts.Find(x => x.id == r.PlayFabId)
-					: !string.IsNullOrEmpty(r.TitleDisplayName) ? s.accounts.Find(x => x.name == r.TitleDisplayName)
-					: string.IsNullOrEmpty(r.Username) && string.IsNullOrEmpty(r.Email) ? s.current : null;
-				if (a == null) throw new Refusal(PlayFabErrorCode.AccountNotFound, "Account not found");
+				var a = !string.IsNullOrEmpty(r.PlayFabId) ? s.accounts.Find(x => x.id == r.PlayFabId) : s.current;
+				if (a == null) throw new Refusal("Account not found");
 				return new GetAccountInfoResult { AccountInfo = new UserAccountInfo {
 					PlayFabId = a.id, Created = a.created, PrivateInfo = new UserPrivateAccountInfo(),
-					TitleInfo = new UserTitleInfo { DisplayName = a.name, Created = a.created, FirstLogin = a.firstLogin, LastLogin = a.lastLogin },
+					TitleInfo = new UserTitleInfo { DisplayName = a.name, FirstLogin = a.firstLogin, LastLogin = a.lastLogin },
 				} };
 			}, resultCallback, errorCallback, customData);
 
@@ -150,34 +120,33 @@ namespace PlayFab {
 
 		static string SteamKey(string ticket) {
 			ulong id = Steamworks.SteamStandin.TicketUser(ticket);
-			if (id == 0) throw new Refusal(PlayFabErrorCode.InvalidSteamTicket, "Steam API AuthenticateUserTicket error response: Invalid ticket");
+			if (id == 0) throw new Refusal("Steam API AuthenticateUserTicket error response: Invalid ticket");
 			return "steam:" + id;
 		}
 
 		static LoginResult Login(Service s, string titleId, string key, bool create) {
-			if (string.IsNullOrEmpty(titleId ?? PlayFabSettings.TitleId)) throw new Refusal(PlayFabErrorCode.InvalidParams, "Must have TitleId set to call this method");
-			if (key == null) throw new Refusal(PlayFabErrorCode.InvalidParams, "Invalid input parameters");
+			if (string.IsNullOrEmpty(titleId)) throw new Refusal("Must have TitleId set to call this method");
+			if (key == null) throw new Refusal("Invalid input parameters");
 			bool made = !s.logins.TryGetValue(key, out var a);
 			if (made) {
-				if (!create) throw new Refusal(PlayFabErrorCode.AccountNotFound, "User not found");
+				if (!create) throw new Refusal("User not found");
 				s.accounts.Add(a = s.logins[key] = new Account { id = (s.accounts.Count + 1).ToString("X16"), created = DateTime.UtcNow });
 			}
-			var last = a.lastLogin;
 			a.firstLogin ??= DateTime.UtcNow;
 			a.lastLogin = DateTime.UtcNow;
 			s.current = a;
 			s.ticket = a.id + "-" + Guid.NewGuid().ToString("N");
-			return new LoginResult { PlayFabId = a.id, SessionTicket = s.ticket, NewlyCreated = made, LastLoginTime = last };
+			return new LoginResult { PlayFabId = a.id, NewlyCreated = made };
 		}
 
 		/// <summary>Links the login to the logged-in account; one login of each kind per account.</summary>
 		static T Link<T>(Service s, string key, bool force, T result) {
-			if (key == null) throw new Refusal(PlayFabErrorCode.InvalidParams, "Invalid input parameters");
+			if (key == null) throw new Refusal("Invalid input parameters");
 			string kind = key.Substring(0, key.IndexOf(':') + 1);
 			string mine = s.logins.FirstOrDefault(p => p.Value == s.current && p.Key.StartsWith(kind)).Key;
-			if (mine != null && mine != key) throw new Refusal(PlayFabErrorCode.AccountAlreadyLinked, "This account is already linked to another login of this kind");
+			if (mine != null && mine != key) throw new Refusal("This account is already linked to another login of this kind");
 			if (s.logins.TryGetValue(key, out var other) && other != s.current && !force)
-				throw new Refusal(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This login is already linked to another account");
+				throw new Refusal("This login is already linked to another account");
 			s.logins[key] = s.current;
 			return result;
 		}
@@ -190,15 +159,13 @@ namespace PlayFab {
 			SdkRunner.NextFrame(() => {
 				TResult result;
 				try {
-					if (needsLogin && s.current == null) throw new Refusal(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
+					if (needsLogin && s.current == null) throw new Refusal("Must be logged in to call this method");
 					result = work(s, request);
 				}
 				catch (Refusal r) {
-					r.error.CustomData = customData;
 					errorCallback?.Invoke(r.error);
 					return;
 				}
-				result.Request = request;
 				result.CustomData = customData;
 				resultCallback?.Invoke(result);
 			});
@@ -207,12 +174,11 @@ namespace PlayFab {
 }
 
 namespace PlayFab.ClientModels {
-	public enum UserDataPermission { Private, Public }
+	public enum UserDataPermission { Public }
 
 	public class PlayFabRequestCommon { }
 
 	public class PlayFabResultCommon {
-		public PlayFabRequestCommon Request;
 		public object CustomData;
 	}
 
@@ -227,9 +193,8 @@ namespace PlayFab.ClientModels {
 	}
 
 	public class LoginResult : PlayFabResultCommon {
-		public string PlayFabId, SessionTicket;
+		public string PlayFabId;
 		public bool NewlyCreated;
-		public DateTime? LastLoginTime;
 	}
 
 	public class LinkCustomIDRequest : PlayFabRequestCommon {
@@ -260,9 +225,7 @@ namespace PlayFab.ClientModels {
 		public UserDataPermission? Permission;
 	}
 
-	public class UpdateUserDataResult : PlayFabResultCommon {
-		public uint DataVersion;
-	}
+	public class UpdateUserDataResult : PlayFabResultCommon { }
 
 	public class StatisticUpdate {
 		public string StatisticName;
@@ -272,7 +235,6 @@ namespace PlayFab.ClientModels {
 
 	public class StatisticValue {
 		public string StatisticName;
-		public uint Version;
 		public int Value;
 	}
 
@@ -291,7 +253,7 @@ namespace PlayFab.ClientModels {
 	}
 
 	public class GetAccountInfoRequest : PlayFabRequestCommon {
-		public string PlayFabId, Username, Email, TitleDisplayName;
+		public string PlayFabId;
 	}
 
 	public class GetAccountInfoResult : PlayFabResultCommon {
@@ -311,12 +273,11 @@ namespace PlayFab.ClientModels {
 
 	public class UserTitleInfo {
 		public string DisplayName;
-		public DateTime Created;
 		public DateTime? FirstLogin, LastLogin;
 	}
 
 	public class GetFriendsListRequest : PlayFabRequestCommon {
-		public bool? IncludeSteamFriends, IncludeFacebookFriends;
+		public bool? IncludeSteamFriends;
 	}
 
 	public class GetFriendsListResult : PlayFabResultCommon {

@@ -63,9 +63,9 @@ namespace Steamworks {
 
 		internal static List<Person> Friends() => Read<List<Person>>("friends.json") ?? new List<Person>();
 
-		/// <summary>A new session ticket for the user: its id then the handle, big-endian.</summary>
-		internal static byte[] Ticket(out uint handle) {
-			handle = ++lastTicket;
+		/// <summary>A new session ticket for the user: its id then a new handle, big-endian.</summary>
+		internal static byte[] Ticket() {
+			uint handle = ++lastTicket;
 			var t = new byte[12];
 			ulong id = user.id;
 			for (int i = 0; i < 8; i++) t[i] = (byte)(id >> (56 - 8 * i));
@@ -119,11 +119,6 @@ namespace Steamworks {
 			return EResult.k_EResultOK;
 		}
 
-		internal static string ItemTitle(ulong id) {
-			string p = Path.Combine(ItemDir(id), "item.json");
-			return File.Exists(p) && JsonDocument.Parse(File.ReadAllText(p)).RootElement.TryGetProperty("title", out var t) ? t.GetString() : null;
-		}
-
 		/// <summary>Starts an asynchronous call; its work runs on the next frame and the result waits for its CallResult.</summary>
 		internal static SteamAPICall_t Call(Func<object> work) {
 			ulong h = ++lastCall;
@@ -138,18 +133,11 @@ namespace Steamworks {
 		}
 	}
 
-	public enum EResult {
-		k_EResultNone = 0, k_EResultOK = 1, k_EResultFail = 2, k_EResultNoConnection = 3,
-		k_EResultInvalidParam = 8, k_EResultFileNotFound = 9,
-	}
+	public enum EResult { k_EResultOK = 1, k_EResultNoConnection = 3, k_EResultFileNotFound = 9 }
 
-	public enum EWorkshopFileType { k_EWorkshopFileTypeCommunity = 0, k_EWorkshopFileTypeMicrotransaction = 1 }
+	public enum EWorkshopFileType { k_EWorkshopFileTypeCommunity = 0 }
 
-	public enum ERemoteStoragePublishedFileVisibility {
-		k_ERemoteStoragePublishedFileVisibilityPublic = 0,
-		k_ERemoteStoragePublishedFileVisibilityFriendsOnly = 1,
-		k_ERemoteStoragePublishedFileVisibilityPrivate = 2,
-	}
+	public enum ERemoteStoragePublishedFileVisibility { k_ERemoteStoragePublishedFileVisibilityPublic = 0 }
 
 	public struct AppId_t {
 		public uint m_AppId;
@@ -173,25 +161,20 @@ namespace Steamworks {
 		public UGCUpdateHandle_t(ulong value) => m_UGCUpdateHandle = value;
 	}
 
-	public struct HAuthTicket {
-		public uint m_HAuthTicket;
-		public HAuthTicket(uint value) => m_HAuthTicket = value;
-	}
+	/// <summary>The game keeps no handle: only the type.</summary>
+	public struct HAuthTicket { }
 
 	public struct CreateItemResult_t {
 		public EResult m_eResult;
 		public PublishedFileId_t m_nPublishedFileId;
-		public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
 	}
 
 	public struct SubmitItemUpdateResult_t {
 		public EResult m_eResult;
-		public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
-		public PublishedFileId_t m_nPublishedFileId;
 	}
 
 	/// <summary>Receives the answer to one asynchronous Steam call (set with Set), on a later frame.</summary>
-	public sealed class CallResult<T> : IDisposable {
+	public sealed class CallResult<T> {
 		public delegate void APIDispatchDelegate(T param, bool bIOFailure);
 
 		APIDispatchDelegate func;
@@ -212,22 +195,19 @@ namespace Steamworks {
 				this.func?.Invoke(r is T t ? t : default, r is not T);
 			}));
 		}
-
-		public bool IsActive() => active;
-		public void Cancel() => active = false;
-		public void Dispose() => Cancel();
 	}
 
 	public static class SteamUser {
-		/// <summary>Writes a new session ticket into pTicket; an invalid handle when it does not fit.</summary>
+		/// <summary>Writes a new session ticket into pTicket, and its length into pcbTicket (0 when it does not fit).</summary>
 		public static HAuthTicket GetAuthSessionTicket(byte[] pTicket, int cbMaxTicket, out uint pcbTicket) {
 			SteamStandin.Check();
-			byte[] t = SteamStandin.Ticket(out uint handle);
+			byte[] t = SteamStandin.Ticket();
 			pcbTicket = 0;
-			if (cbMaxTicket < t.Length || pTicket.Length < t.Length) return default;
-			t.CopyTo(pTicket, 0);
-			pcbTicket = (uint)t.Length;
-			return new HAuthTicket(handle);
+			if (cbMaxTicket >= t.Length && pTicket.Length >= t.Length) {
+				t.CopyTo(pTicket, 0);
+				pcbTicket = (uint)t.Length;
+			}
+			return default;
 		}
 	}
 
@@ -275,9 +255,7 @@ namespace Steamworks {
 			SteamStandin.Check();
 			if (!updates.Remove(handle.m_UGCUpdateHandle, out var u)) return default;
 			u.changeNote = pchChangeNote;
-			return SteamStandin.Call(() => new SubmitItemUpdateResult_t {
-				m_eResult = SteamStandin.Publish(u), m_nPublishedFileId = new PublishedFileId_t(u.id),
-			});
+			return SteamStandin.Call(() => new SubmitItemUpdateResult_t { m_eResult = SteamStandin.Publish(u) });
 		}
 
 		static bool Update(UGCUpdateHandle_t handle, Action<SteamStandin.ItemUpdate> set) {

@@ -40,7 +40,6 @@ namespace UnityEngine {
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
@@ -48,7 +47,7 @@ namespace UnityEngine {
 		public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
 
 		/// <summary>"Horizontal"/"Vertical" follow the arrow keys and WASD (-1, 0 or 1), "Mouse X"/"Mouse Y" the mouse move
-		/// (0.1 per pixel), "Mouse ScrollWheel" the scroll (0.1 per step); unknown axes are 0 unless set.</summary>
+		/// (0.1 per pixel); other axes are 0 unless set.</summary>
 		public static float GetAxis(string axisName) {
 			if (axes.TryGetValue(axisName, out float v) && v != 0) return v;
 			return axisName switch {
@@ -56,24 +55,20 @@ namespace UnityEngine {
 				"Vertical" => Keys(KeyCode.UpArrow, KeyCode.W) - Keys(KeyCode.DownArrow, KeyCode.S),
 				"Mouse X" => delta.x * 0.1f,
 				"Mouse Y" => delta.y * 0.1f,
-				"Mouse ScrollWheel" => scroll * 0.1f,
 				_ => 0
 			};
 		}
 		static float Keys(KeyCode a, KeyCode b) => held.Contains(a) || held.Contains(b) ? 1 : 0;
 	}
 
+	/// <summary>Only where it starts: Physics.Raycast measures the distance to the hit from there.</summary>
 	public struct Ray {
-		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		internal readonly Vector3 origin;
+		internal Ray(Vector3 origin) { this.origin = origin; }
 	}
 
 	public struct RaycastHit {
 		public Vector3 point { get; set; }
-		public float distance { get; set; }
-		public Collider collider { get; set; }
-		public Transform transform { get; set; }
 	}
 
 	public class Collider : Component {
@@ -92,9 +87,8 @@ namespace UnityEngine {
 			Collider c = h.GetComponent<Collider>();
 			float d = Vector3.Distance(ray.origin, Host.hoverPoint);
 			if ((c && !c.enabled) || d > maxDistance) return false;
-			hitInfo = new RaycastHit { point = Host.hoverPoint, distance = d, collider = c, transform = h.transform };
+			hitInfo = new RaycastHit { point = Host.hoverPoint };
 			return true;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop (plain C#, no engine): MonoBehaviour coroutines and Invoke, Time, the yield
 // instructions, messages sent by name through reflection, and Host, with which the driving program runs frames.
 // A frame: Time and Input advance, a pending async scene load completes, Start for new scripts, the mouse messages
-// (OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton to Host.hover's scripts), Update, due Invokes, coroutines,
+// (OnMouseEnter/Over/Exit/Down/Up to Host.hover's scripts), Update, due Invokes, coroutines,
 // LateUpdate, then the destroys that are due. An exception in a message or coroutine is logged and the frame goes on.
 using System;
 using System.Collections;
@@ -74,7 +74,6 @@ namespace UnityEngine {
 			return Loop.StartCoroutine(this, Loop.Send(this, methodName, value) as IEnumerator, methodName);
 		}
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Loop.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in Loop.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Loop.coroutines) if (c.owner == this) c.done = true; }
 
@@ -147,6 +146,14 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Awake then OnEnable, as a ScriptableObject gets them when it is made or loaded.</summary>
+		internal static void Wake(ScriptableObject so) { Send(so, "Awake"); Send(so, "OnEnable"); }
+
+		/// <summary>OnDisable, if OnEnable was sent.</summary>
+		internal static void Disable(Component c) {
+			if (c is Behaviour b && b.enableSent) { b.enableSent = false; Send(c, "OnDisable"); }
+		}
+
 		static void RunStarts() {
 			for (int pass = 0; pass < 10 && pendingStart.Count > 0; pass++) {
 				MonoBehaviour[] todo = pendingStart.ToArray();
@@ -181,9 +188,8 @@ namespace UnityEngine {
 			}
 			if (h) SendAll(h, "OnMouseOver");
 			if (h && Input.GetMouseButtonDown(0)) { pressed = h; SendAll(h, "OnMouseDown"); }
-			if (pressed && Input.GetMouseButton(0)) SendAll(pressed, "OnMouseDrag");
 			if (Input.GetMouseButtonUp(0)) {
-				if (pressed) { SendAll(pressed, "OnMouseUp"); if (pressed == h) SendAll(h, "OnMouseUpAsButton"); }
+				if (pressed) SendAll(pressed, "OnMouseUp");
 				pressed = null;
 			}
 		}
@@ -269,7 +275,7 @@ namespace UnityEngine {
 					Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
 					break;
 				case Component c:
-					if (c is Behaviour b && b.enableSent) { b.enableSent = false; Send(c, "OnDisable"); }
+					Disable(c);
 					if (c is MonoBehaviour m) m.StopAllCoroutines();
 					if (c.awoken) Send(c, "OnDestroy");
 					c.destroyed = true;

@@ -22,7 +22,6 @@ namespace UnityEngine {
 			get => this is Component c && c.gameObject is not null ? c.gameObject.name : _name;
 			set { if (this is Component c && c.gameObject is not null) c.gameObject.name = value; else _name = value; }
 		}
-		public int GetInstanceID() => id;
 		public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
 
 		public static implicit operator bool(Object o) => o is not null && !o.destroyed;
@@ -70,7 +69,7 @@ namespace UnityEngine {
 				map[original] = copy;
 				Copier.CopyFields(original, copy, map, 0);
 				copy.name = original.name + "(Clone)";
-				if (copy is ScriptableObject) { Loop.Send(copy, "Awake"); Loop.Send(copy, "OnEnable"); }
+				if (copy is ScriptableObject so) Loop.Wake(so);
 				return copy;
 			}
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -80,7 +79,6 @@ namespace UnityEngine {
 			root.name = src.name + "(Clone)";
 			Transform t = root.transform;
 			if (parent == null || worldStays) { t.localPosition = src.transform.position; t.localRotation = src.transform.rotation; }
-			root.sceneId = SceneManager.active.handle;
 			if (parent != null) t.Attach(parent, worldStays);
 			if (pos != null) { t.position = pos.Value; t.rotation = rot; }
 			if (!root.isAsset && root.activeInHierarchy) root.Activate();
@@ -170,14 +168,11 @@ namespace UnityEngine {
 		internal bool awoken, started;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
 	}
 
@@ -190,7 +185,7 @@ namespace UnityEngine {
 				enabledField = value;
 				if (destroyed || gameObject == null || gameObject.isAsset || !gameObject.activeInHierarchy) return;
 				if (value) Loop.Wake(this);
-				else if (enableSent) { enableSent = false; Loop.Send(this, "OnDisable"); }
+				else Loop.Disable(this);
 			}
 		}
 		public bool isActiveAndEnabled => enabledField && !destroyed && gameObject.activeInHierarchy;
@@ -201,8 +196,7 @@ namespace UnityEngine {
 		public static ScriptableObject CreateInstance(Type t) {
 			var so = (ScriptableObject)Activator.CreateInstance(t, true);
 			so.name = "";
-			Loop.Send(so, "Awake");
-			Loop.Send(so, "OnEnable");
+			Loop.Wake(so);
 			return so;
 		}
 	}
@@ -238,7 +232,6 @@ namespace UnityEngine {
 		public Transform transform { get; private set; }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public Scene scene => SceneManager.SceneOf(transform.root.gameObject.sceneId);
 		internal bool isAsset => transform.root.gameObject.sceneId == Asset;
 		public GameObject gameObject => this;
 
@@ -260,7 +253,7 @@ namespace UnityEngine {
 		}
 		internal void Deactivate() {
 			foreach (Component c in components.ToArray()) {
-				if (c is Behaviour b && b.enableSent) { b.enableSent = false; Loop.Send(c, "OnDisable"); }
+				Loop.Disable(c);
 				if (c is MonoBehaviour m) m.StopAllCoroutines();
 			}
 			foreach (Transform ch in transform.children.ToArray()) if (ch.gameObject.activeSelfField) ch.gameObject.Deactivate();
@@ -285,10 +278,6 @@ namespace UnityEngine {
 		public T[] GetComponents<T>() { var r = new List<T>(); Collect(r, false, false); return r.ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { T[] a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var r = new List<T>(); Collect(r, true, includeInactive); return r.ToArray(); }
-		public T GetComponentInParent<T>() {
-			for (Transform t = transform; t != null; t = t.parent) if (t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default;
-		}
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) {
 			var r = new List<T>();
 			for (Transform t = transform; t != null; t = t.parent) if (includeInactive || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents<T>());
@@ -298,19 +287,6 @@ namespace UnityEngine {
 			if (children && !includeInactive && !activeInHierarchy) return;
 			foreach (Component c in components) if (c is T x && !c.destroyed) r.Add(x);
 			if (children) foreach (Transform ch in transform.children) ch.gameObject.Collect(r, true, includeInactive);
-		}
-
-		/// <summary>An active object by name, or by a path of names ("A/B/C"; a leading '/' starts at a root).</summary>
-		public static GameObject Find(string path) {
-			string[] parts = path.Trim('/').Split('/');
-			foreach (GameObject g in all) {
-				if (g.destroyed || g.isAsset || !g.activeInHierarchy) continue;
-				Transform t = g.transform;
-				int i = parts.Length - 1;
-				while (i >= 0 && t != null && t.name == parts[i]) { t = t.parent; i--; }
-				if (i < 0 && (!path.StartsWith("/") || t == null)) return g;
-			}
-			return null;
 		}
 	}
 }

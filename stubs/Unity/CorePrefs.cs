@@ -89,18 +89,16 @@ namespace UnityEngine {
 		public static void Log(object message) => Write(Text(message));
 		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Write("Warning: " + Text(message));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Write("Error: " + Text(message));
 		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Write("Exception: " + exception);
-		public static void LogException(Exception exception, Object context) => LogException(exception);
 		/// <summary>Pauses the editor in Unity; nothing here.</summary>
 		public static void Break() { }
 	}
 }
 
 namespace UnityEngine.Analytics {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+	public enum AnalyticsResult { Ok }
 
 	/// <summary>Records each custom event in <see cref="events"/> (a copy of its data) and writes it to standard output.</summary>
 	public static class Analytics {

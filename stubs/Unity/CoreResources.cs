@@ -51,8 +51,7 @@ namespace UnityEngine {
 						so.name = Path.GetFileName(path);
 						loaded[key] = so;
 						AssetJson.ReadInto(so, root);
-						Loop.Send(so, "Awake");
-						Loop.Send(so, "OnEnable");
+						Loop.Wake(so);
 						return so;
 					}
 				} catch (JsonException e) { Debug.LogError("Resources: " + file + ".json: " + e.Message); return null; }

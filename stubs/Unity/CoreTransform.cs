@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform (plain C#, no engine): the hierarchy with local
 // position, rotation and scale; world values are computed through the parents. A RectTransform's anchoredPosition
-// is its local x and y (anchors at the parent's pivot); rect follows sizeDelta and pivot.
+// is its local x and y (anchors at the parent's pivot).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,10 +11,8 @@ namespace UnityEngine {
 		Vector3 lpos, lscale = Vector3.one;
 		Quaternion lrot = Quaternion.identity;
 
-		public Transform parent { get => _parent; set => SetParent(value, true); }
+		public Transform parent => _parent;
 		public Transform root { get { Transform t = this; while (t._parent is not null) t = t._parent; return t; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public Vector3 localPosition { get => lpos; set => lpos = value; }
@@ -31,8 +29,6 @@ namespace UnityEngine {
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => _parent is null ? lscale : Vector3.Scale(_parent.lossyScale, lscale);
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 v = lpos + lrot * Vector3.Scale(lscale, p);
@@ -64,13 +60,6 @@ namespace UnityEngine {
 		public bool IsChildOf(Transform p) { for (Transform t = this; t is not null; t = t._parent) if (t == p) return true; return false; }
 
 		public int GetSiblingIndex() => _parent is null ? 0 : _parent.children.IndexOf(this);
-		public void SetSiblingIndex(int i) {
-			if (_parent is null) return;
-			_parent.children.Remove(this);
-			_parent.children.Insert(Mathf.Clamp(i, 0, _parent.children.Count), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		/// <summary>Reparents; Awake/OnEnable or OnDisable follow when the object's active state in the hierarchy changes.</summary>
 		public void SetParent(Transform p, bool worldPositionStays = true) {
@@ -114,13 +103,12 @@ namespace UnityEngine {
 	}
 
 	public class RectTransform : Transform {
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
 		internal override void CopyLocal(Transform s) {
 			base.CopyLocal(s);
-			if (s is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; }
+			if (s is RectTransform r) sizeDelta = r.sizeDelta;
 		}
 	}
 }

@@ -21,12 +21,11 @@ namespace UnityEngine.EventSystems {
 	}
 
 	public class BaseEventData {
-		public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-		public EventSystem eventSystem { get; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData {
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0, Right = 1 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public InputButton button { get; set; }
 		public Vector2 position { get; set; }

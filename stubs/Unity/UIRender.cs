@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
 	public class Texture : Object {
 		[field: SerializeField] public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
@@ -91,24 +91,21 @@ namespace UnityEngine {
 		[field: SerializeField] public bool enableEmission { get; set; } = true;
 	}
 
-	/// <summary>Plays nothing; keeps the bools and triggers set on it.</summary>
+	/// <summary>Plays nothing.</summary>
 	public class Animator : Behaviour {
-		readonly Dictionary<string, bool> values = new Dictionary<string, bool>();
 		public void Play(string stateName) { }
-		public void SetTrigger(string n) => values[n] = true;
-		public void ResetTrigger(string n) => values[n] = false;
-		public void SetBool(string n, bool v) => values[n] = v;
-		public bool GetBool(string n) => values.TryGetValue(n, out bool v) && v;
+		public void SetTrigger(string n) { }
+		public void ResetTrigger(string n) { }
+		public void SetBool(string n, bool v) { }
 	}
 
 	/// <summary>
 	/// A pinhole camera at its transform looking along its forward (+z local) with vertical fieldOfView, over a
-	/// screen of Screen.width by Screen.height pixels. main is the first active, enabled camera tagged "MainCamera",
-	/// else the first active, enabled one.
+	/// screen of Screen.width by Screen.height pixels.
 	/// </summary>
 	public class Camera : Behaviour {
 		[field: SerializeField] public float fieldOfView { get; set; } = 60;
-		[field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
+		const float nearClipPlane = 0.3f;
 		public float aspect => Screen.height > 0 ? Screen.width / (float)Screen.height : 1;
 
 		/// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
@@ -135,9 +132,6 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A ray from the near plane through the screen point, away from the camera.</summary>
-		public Ray ScreenPointToRay(Vector3 s) {
-			Vector3 origin = ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, nearClipPlane));
-			return new Ray(origin, (origin - transform.position).normalized);
-		}
+		public Ray ScreenPointToRay(Vector3 s) => new Ray(ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, nearClipPlane)));
 	}
 }

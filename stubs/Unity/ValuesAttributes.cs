@@ -10,53 +10,41 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute {
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : PropertyAttribute {
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : PropertyAttribute {
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class MultilineAttribute : PropertyAttribute {
-		public readonly int lines;
-		public MultilineAttribute(int lines = 3) { this.lines = lines; }
+		public MultilineAttribute(int lines = 3) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class CreateAssetMenuAttribute : Attribute {
 		public string fileName { get; set; }
 		public string menuName { get; set; }
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
-	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
-
 	/// <summary>Marks a static method the engine runs once, after the first scene loads.</summary>
 	[AttributeUsage(AttributeTargets.Method)]
-	public class RuntimeInitializeOnLoadMethodAttribute : Attribute {
-		public RuntimeInitializeLoadType loadType { get; }
-		public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
-		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
-	}
+	public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
 
 namespace UnityEngine.Serialization {
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class FormerlySerializedAsAttribute : Attribute {
-		public string oldName { get; }
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }
 
@@ -70,7 +58,6 @@ namespace UnityEngine.Events {
 	public abstract class UnityEventBase {
 		[NonSerialized] List<Delegate> calls;
 		protected List<Delegate> listeners => calls ??= new List<Delegate>();
-		public void RemoveAllListeners() => listeners.Clear();
 		protected void Call(params object[] args) {
 			foreach (Delegate d in listeners.ToArray()) {
 				try {
@@ -85,28 +72,17 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void Invoke() => Call();
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase {
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0) => Call(arg0);
 	}
 }
 
 namespace UnityEngine.Assertions {
-	public class AssertionException : Exception {
-		public AssertionException(string message, string userMessage) : base(userMessage == null ? message : message + "\n" + userMessage) { }
-	}
-
-	/// <summary>Failed checks throw an AssertionException.</summary>
-	public static class Assert {
-		static void Check(bool ok, string what, string message) {
-			if (!ok) throw new AssertionException("Assertion failure. " + what, message);
-		}
-		public static void IsTrue(bool condition, string message = null) => Check(condition, "Value was False", message);
-	}
+	/// <summary>Only the namespace: the game's scripts import it and call nothing in it.</summary>
+	public static class Assert { }
 }

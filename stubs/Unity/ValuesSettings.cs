@@ -55,7 +55,7 @@ namespace UnityEngine {
 		public override string ToString() => string.Format("{0} x {1} @ {2}Hz", width, height, refreshRate);
 	}
 
-	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+	public enum FullScreenMode { FullScreenWindow, Windowed }
 
 	/// <summary>A pretend 1920x1080 display; SetResolution and fullScreen just remember the values.</summary>
 	public static class Screen {
@@ -72,9 +72,8 @@ namespace UnityEngine {
 		public static Resolution currentResolution => current;
 		public static bool fullScreen {
 			get => mode != FullScreenMode.Windowed;
-			set => mode = value ? (mode == FullScreenMode.Windowed ? FullScreenMode.FullScreenWindow : mode) : FullScreenMode.Windowed;
+			set => mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
 		}
-		public static FullScreenMode fullScreenMode { get => mode; set => mode = value; }
 
 		public static void SetResolution(int width, int height, bool fullscreen) {
 			current = R(width, height);
@@ -87,7 +86,7 @@ namespace UnityEngine {
 	}
 
 	public enum ShadowQuality { Disable, HardOnly, All }
-	public enum ShadowResolution { Low, Medium, High, VeryHigh }
+	public enum ShadowResolution { Low, High }
 
 	public static class QualitySettings {
 		public static int vSyncCount = 1;
