@@ -787,9 +787,7 @@ namespace Strategy
 	}
 
 	/// <summary>
-	/// Team index 0 is reported as "Blue". Any other team is reported as "Red" only because the
-	/// callers pass an index whose player is victorious. The check inside repeats the caller's
-	/// test, so passing 1 takes the else branch only if player 1 has not won.
+	/// Reports the team of the player at teamIndex, the winner the callers found: "Blue" or "Red".
 	/// </summary>
 	private static void AnalyticsTeamWinRateEvent(int teamIndex)
 	{
@@ -797,7 +795,7 @@ namespace Strategy
 		{
 			Debug.Log("<color=orange><b>Analytics:</b></color> Sending Which team won");
 		}
-		if(Player.players[teamIndex].victorious)
+		if(Player.players[teamIndex].team == Team.blue)
 		{
 			string eventName = "teamWinRate";
 			Dictionary<string, object> teamWinRate = new Dictionary<string, object>();

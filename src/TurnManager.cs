@@ -104,10 +104,11 @@ namespace Strategy
             if (activePlayerIndex < 0) return;
             Unit.Deselect();
             activePlayer.EndTurn();
+            Team team = activePlayer.team;
             foreach (Zone z in Zone.allZones)
             {
                 if (!z) continue;
-                z.EndTurn(activePlayer.team);
+                z.EndTurn(team);
             }
             if (activePlayerIndex < 0) return;
             activePlayerIndex++;

@@ -255,7 +255,7 @@ public class MatchJobTests : SceneTest {
 		Until(() => TurnManager.turnNumber == 1 && TurnManager.activePlayerIndex == 0, 300);
 		Assert.Contains("blue local vp 1/3", Players);
 		Assert.EndsWith("Turn 2\"]", Line(Ribbon(), "Title"));
-		Assert.Contains("text \"Turn 1\"", Run("frames 1", "print Canvas/TurnNumber"));
+		Assert.Contains("text \"Turn 2\"", Run("frames 1", "print Canvas/TurnNumber"));
 
 		Run("key down End", "frames 1", "key up End");
 		Until(() => TurnManager.turnNumber == 2 && TurnManager.activePlayerIndex == 0, 300);
@@ -271,7 +271,7 @@ public class MatchJobTests : SceneTest {
 		Player.InitMultiPlayer();
 		Run("scene Game");
 		Until(() => TurnManager.activePlayerIndex == 0, 10);
-		Assert.Contains("text \"01:59\"", Run("frames 60", "print Canvas/TurnTimer"));
+		Assert.Contains("text \"01:59\"", Run("frames 1", "print Canvas/TurnTimer")); // whole seconds: 119.98 s left
 
 		Time.timeScale = 20; // two minutes in 360 frames
 		Until(() => TurnManager.activePlayerIndex == 1, 400);
@@ -311,9 +311,10 @@ public class MatchJobTests : SceneTest {
 	[InlineData(true)]
 	[InlineData(false)]
 	public void MatchEnd_ShowsTheBanner_CompletesTheMission_AndLeadsBackToTheMenus(bool win) {
-		// One unit each; blue scores at the end of its first turn, or red, which can't leave its zone, at the end of its own
+		// One unit each; blue scores at the end of its first turn, or red, which can't leave its zone, at the end of its own;
+		// an empty zone follows the scoring one
 		MapManager.activeMission = win ? new Mission { level = 0, id = "MISSION_01" } : null;
-		Play(Map("Standoff", 4, Row(P, P, P, L, P, L), new[] { win ? 0 : 1, 0, Inf, blue, 4, 0, Inf, red }, new[] { win ? 0 : 4, 0, Victory, -1 }));
+		Play(Map("Standoff", 4, Row(P, P, P, L, P, L), new[] { win ? 0 : 1, 0, Inf, blue, 4, 0, Inf, red }, new[] { win ? 0 : 4, 0, Victory, -1, 2, 0, Victory, -1 }));
 		Run("key down End", "frames 1", "key up End");
 		Until(() => Example.Commands.Find("Canvas/Victory/EndGameButton").activeInHierarchy, 300);
 
@@ -325,6 +326,8 @@ public class MatchJobTests : SceneTest {
 		Assert.Contains(win ? "blue local vp 1/1 fp 12 pool [] units 1 ready False victorious" : "red ai vp 1/1 fp 12 pool [] units 1 ready False victorious", Players);
 		Assert.Equal(win ? 1 : 0, PlayerPrefs.GetInt("MissionPoints", 0));
 		Assert.Equal(win ? 1 : 0, PlayerPrefs.GetInt("MISSION_01_COMPLETE", 0));
+		Assert.Equal(win ? "Blue" : "Red", UnityEngine.Analytics.Analytics.events.Single(e => e.Key == "teamWinRate").Value["Team Win Rate"]);
+		Assert.False(Logged("Exception"));
 
 		Run("click Canvas/Victory/EndGameButton");
 		Until(() => Scene == (win ? "CampaignMap" : "CustomMapSelection"), 120);
@@ -344,6 +347,23 @@ public class MatchJobTests : SceneTest {
 		// Each of its turns the red infantry walked its two hexes towards blue
 		Assert.StartsWith("3,0 Plains unit Infantry red hp 10/10", Line(Board, "3,0"));
 		Assert.Equal(module == "Cal1", Logged("AIModule_Cal1.MoveRoutine"));
+	}
+
+	[Fact]
+	public void Cal1_LeavesAUnitWhereNoEnemyHasAFreeNeighbour_AndEndsItsTurn() {
+		// Blue's only neighbour is a lake, with the red infantry beyond it
+		Play(Map("Moat", 4, Row(P, L, P), new[] { 0, 0, Inf, blue, 2, 0, Inf, red }, new int[0]));
+		Run("key down End", "frames 1", "key up End");
+		Until(() => TurnManager.turnNumber == 1 && TurnManager.activePlayerIndex == 0, 600);
+		Assert.StartsWith("2,0 Plains unit Infantry red", Line(Board, "2,0"));
+	}
+
+	[Fact]
+	public void Zac1_PlayingBlue_AttacksTheLocalRedPlayer() {
+		Strategy.UI.PlayerTeamToggle.team = Team.red;
+		Play(Map("Duel", 4, Row(P, P), new[] { 0, 0, Inf, blue, 1, 0, Inf, red }, new int[0]), "Zac1");
+		Until(() => TurnManager.activePlayerIndex == 1, 600);
+		Assert.Matches(@"^1,0 Plains unit Infantry red hp \d/10", Line(Board, "1,0"));
 	}
 
 	[Fact]

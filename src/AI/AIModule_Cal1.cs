@@ -55,6 +55,7 @@ namespace Strategy.AI
                 if (u.movePoints <= 0) continue;
                 if (otherPlayer.units.Count < 1) continue;
                 if (u.stats.deploys && Random.Range(0, 2) == 0) continue;
+                if (!otherPlayer.units.Any(e => e.hex.adjacent.Any(h => h != null && !h.knownImpassable && !h.occupied))) continue;
                 Hex targetHex = null;
                 while (targetHex == null)
                 {

@@ -61,7 +61,7 @@ namespace Strategy.AI
 
         internal bool UpdateUnitPass3()
         {
-            if (Player.players[0].units.Count < 1)
+            if (otherPlayer.units.Count < 1)
             {
                 if (debugThis) Debug.Log("player has no units, I guess we're done here");
                 return true;
@@ -115,9 +115,9 @@ namespace Strategy.AI
         }
 
 
-        private static Unit FindClosestUnit(Unit unit)
+        private Unit FindClosestUnit(Unit unit)
         {
-            List<Unit> enemies = Player.players[0].units;
+            List<Unit> enemies = otherPlayer.units;
             float dist = Vector3.Distance(unit.pos, enemies[0].pos);
             int index = 0;
             for (int i = 1; i < enemies.Count; i++)

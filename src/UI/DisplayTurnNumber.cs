@@ -9,7 +9,7 @@ namespace Strategy.UI {
         /// needed.
         /// </summary>
         private void Update() {
-            text.text = string.Format("{0} {1}", ScriptLocalization.Game.TURN, TurnManager.turnNumber);
+            text.text = string.Format("{0} {1}", ScriptLocalization.Game.TURN, TurnManager.turnNumber + 1);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Strategy.UI {
 	        timer -= Time.deltaTime;
             // For example, timer 75.4 is shown as "01:15". Once the timer goes negative the
             // numbers go negative too.
-            text.text = string.Format("{0:00}:{1:00}", (int)timer / 60, timer % 60f);
+            text.text = string.Format("{0:00}:{1:00}", (int)timer / 60, (int)timer % 60);
 
 	        if (timer <= 15f) {
 	            if (!tickSound.IsPlaying()) {
