@@ -52,11 +52,20 @@ public class MenuJobTests : SceneTest {
 		Assert.Equal((0.4f, 0.3f, 0.2f, 0.1f), (Volume("bus:/Master"), Volume("bus:/Master/Ambience"), Volume("bus:/Master/Music"), Volume("bus:/Master/SFX")));
 		Assert.Equal((2f, 0.5f, false, false, "Zed"), (CameraPanSpeed.value, GlobalAnimSpeed.value, AttentiveCamera.value, ScreenEdgeScrolling.value, PlayerName.playerName));
 		Assert.Equal(string.Join("\n", "Ambience = 0.3", "AnimSpeed = 0.5", "AttentiveCamera = 0", "EdgePanning = 0", "Fullscreen = 1",
-			"Language = 1", "Master = 0.4", "Music = 0.2", "PanSpeed = 2", "PlayerName = \"Zed\"", "Resolution = 0", "SFX = 0.1",
-			"ShadowQuality = 2", "TextureQuality = 2", "VSync = 2", ""), Run("print prefs").Replace("\r", ""));
+			"I2 Language = \"de\"", "Language = 1", "Master = 0.4", "Music = 0.2", "PanSpeed = 2", "PlayerName = \"Zed\"", "Resolution = 0", "SFX = 0.1",
+			"ScreenHeight = 720", "ScreenMode = 1", "ScreenWidth = 1280", "ShadowQuality = 2", "TextureQuality = 2", "VSync = 2", ""), Run("print prefs").Replace("\r", ""));
+
+		// A restart on the same PlayerPrefs file: the language and the screen are in force before the options are opened
+		Host.Reset();
+		PlayerPrefs.Reload();
+		Example.Program.Setup();
+		string restarted = Run("scene MainMenu", "frames 5", "print MultiplayerTab/Automatch", "print Canvas-OptionsMenu(Clone)");
+		Assert.Contains("Text [text \"Zufälliger Gegner\"", restarted);
+		Assert.Contains("Canvas-OptionsMenu(Clone) (inactive)", restarted);
+		Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
 
 		// Escape closes the menu; opening it again with Delete held puts every setting back to its default
-		Run("key down Escape", "frames 1", "key up Escape", "frames 1");
+		Run("click Canvas/Buttons/OptionsButton", "frames 1", "key down Escape", "frames 1", "key up Escape", "frames 1");
 		Assert.Contains("Canvas-OptionsMenu(Clone) (inactive)", Run("print Canvas-OptionsMenu(Clone)"));
 		Run("key down Delete", "frames 1", "click Canvas/Buttons/OptionsButton", "key up Delete", "frames 1");
 		string reset = Run("print Canvas-OptionsMenu(Clone)");

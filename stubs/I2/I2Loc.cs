@@ -1,7 +1,8 @@
 // Stand-in for I2 Localization's LocalizationManager and Localize component (namespace I2.Loc) (plain
 // C#): terms come from Application.dataPath + "/Resources/I2Terms.json", a plain JSON file
 // {"languages":[{"name":"English","code":"en"},...],"terms":{"Group/TERM":["English text",...]}}
-// with one text per language, in the order of "languages".
+// with one text per language, in the order of "languages". The chosen language is kept in PlayerPrefs
+// under "I2 Language", so a new start answers in it at once.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,18 +14,18 @@ namespace I2.Loc {
 	public static class LocalizationManager {
 		static readonly List<string> names = new List<string>(), codes = new List<string>();
 		static readonly Dictionary<string, string[]> terms = new Dictionary<string, string[]>();
-		static string loadedFrom, current;
+		static string loadedFrom;
 
-		/// <summary>The current language's code; by default the file's first language. Setting it
-		/// re-localizes every active Localize component.</summary>
+		/// <summary>The current language's code: the one stored in PlayerPrefs, by default the file's first language.
+		/// Setting it stores it and re-localizes every active Localize component.</summary>
 		public static string CurrentLanguageCode {
 			get {
 				Load();
-				return current ?? codes.FirstOrDefault() ?? "";
+				return PlayerPrefs.GetString("I2 Language", null) ?? codes.FirstOrDefault() ?? "";
 			}
 			set {
 				if (value == CurrentLanguageCode) return;
-				current = value;
+				PlayerPrefs.SetString("I2 Language", value);
 				foreach (var l in Object.FindObjectsOfType<Localize>()) l.OnLocalize();
 			}
 		}

@@ -57,14 +57,15 @@ namespace UnityEngine {
 
 	public enum FullScreenMode { FullScreenWindow, Windowed }
 
-	/// <summary>A pretend 1920x1080 display; SetResolution and fullScreen just remember the values.</summary>
+	/// <summary>A pretend display, 1920x1080 full screen at first; SetResolution and fullScreen keep the values in
+	/// PlayerPrefs ("ScreenWidth", "ScreenHeight", "ScreenMode"), as the player keeps them from one run to the next.</summary>
 	public static class Screen {
 		static readonly Resolution[] modes = {
 			R(1280, 720), R(1366, 768), R(1600, 900), R(1920, 1080), R(2560, 1440),
 		};
 		static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
-		static Resolution current = R(1920, 1080);
-		static FullScreenMode mode = FullScreenMode.FullScreenWindow;
+		static Resolution current => R(PlayerPrefs.GetInt("ScreenWidth", 1920), PlayerPrefs.GetInt("ScreenHeight", 1080));
+		static FullScreenMode mode => (FullScreenMode)PlayerPrefs.GetInt("ScreenMode", (int)FullScreenMode.FullScreenWindow);
 
 		public static int width => current.width;
 		public static int height => current.height;
@@ -72,16 +73,15 @@ namespace UnityEngine {
 		public static Resolution currentResolution => current;
 		public static bool fullScreen {
 			get => mode != FullScreenMode.Windowed;
-			set => mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
+			set => SetResolution(width, height, value);
 		}
 
-		public static void SetResolution(int width, int height, bool fullscreen) {
-			current = R(width, height);
-			fullScreen = fullscreen;
-		}
+		public static void SetResolution(int width, int height, bool fullscreen) =>
+			SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
 		public static void SetResolution(int width, int height, FullScreenMode fullscreenMode) {
-			current = R(width, height);
-			mode = fullscreenMode;
+			PlayerPrefs.SetInt("ScreenWidth", width);
+			PlayerPrefs.SetInt("ScreenHeight", height);
+			PlayerPrefs.SetInt("ScreenMode", (int)fullscreenMode);
 		}
 	}
 
