@@ -14,8 +14,6 @@ using Xunit;
 
 [Collection("engine")]
 public class MenuJobTests : SceneTest {
-	readonly string language = LocalizationManager.CurrentLanguageCode;
-
 	static int Score => PlayerPrefs.GetInt("MissionPoints", 0);
 	static float Volume(string bus) { RuntimeManager.GetBus(bus).getVolume(out float v); return v; }
 
@@ -201,7 +199,6 @@ public class MenuJobTests : SceneTest {
 	}
 
 	public override void Dispose() {
-		LocalizationManager.CurrentLanguageCode = language;
 		// The account's name given in the options and the experience of the campaign win
 		foreach (var (name, value) in new (string, object)[] { ("playerName", null), ("accountExp", 0), ("previousAccountExp", 0) })
 			typeof(SolriVia.PlayFabManager).GetProperty(name).SetValue(null, value);

@@ -196,26 +196,21 @@ public class OptionTests : EngineTest {
 
 	[Fact]
 	public void LanguageDropdown_ListsTheEnabledLanguagesAndSetsTheChosenCode() {
-		string before = LocalizationManager.CurrentLanguageCode;
-		try {
-			GameObject g = Control<LanguagePrefDropdown>(typeof(Dropdown));
-			Dropdown d = Options(g, 3);
-			Set(g.GetComponent<LanguagePrefDropdown>(), "languages", new[] {
-				new Language { name = "English", code = "en" },
-				new Language { name = "Deutsch", code = "de", enabled = false },
-				new Language { name = "Français", code = "fr" },
-			});
-			d.options[0].text = "English";
-			g.SetActive(true);
-			Host.Frame();
-			Assert.Equal(new[] { "English", "Français" }, d.options.ConvertAll(o => o.text));
+		GameObject g = Control<LanguagePrefDropdown>(typeof(Dropdown));
+		Dropdown d = Options(g, 3);
+		Set(g.GetComponent<LanguagePrefDropdown>(), "languages", new[] {
+			new Language { name = "English", code = "en" },
+			new Language { name = "Deutsch", code = "de", enabled = false },
+			new Language { name = "Français", code = "fr" },
+		});
+		d.options[0].text = "English";
+		g.SetActive(true);
+		Host.Frame();
+		Assert.Equal(new[] { "English", "Français" }, d.options.ConvertAll(o => o.text));
 
-			d.value = 1;
-			Assert.Equal("fr", LocalizationManager.CurrentLanguageCode);
-			Assert.Equal(1, PlayerPrefs.GetInt("Language", -1));
-		} finally {
-			LocalizationManager.CurrentLanguageCode = before;
-		}
+		d.value = 1;
+		Assert.Equal("fr", LocalizationManager.CurrentLanguageCode);
+		Assert.Equal(1, PlayerPrefs.GetInt("Language", -1));
 	}
 
 	[Fact]
