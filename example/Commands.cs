@@ -201,7 +201,8 @@ namespace Example {
 		}
 
 		/// <summary>The other player of an online room: join NAME, ready (the lobby's event 0 and, on the requisition
-		/// screen, its PlayerReady call) and leave.</summary>
+		/// screen, its PlayerReady call), rpc TARGET METHOD [ARG...] (its call of a [PunRPC] method on the view with that
+		/// id or on the object at that path, each argument converted to the method's parameter type) and leave.</summary>
 		static string Peer(string what, string name) {
 			switch (what) {
 				case "join":
@@ -213,11 +214,33 @@ namespace Example {
 					if (ready && Player.players.Count > 1)
 						PhotonPeer.RPC(ready.GetComponent<PhotonView>(), "PlayerReady", Player.nonLocalPlayer.index);
 					return null;
+				case "rpc":
+					return PeerRpc(name.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 				case "leave":
 					PhotonPeer.Leave();
 					return null;
 			}
-			return "usage: peer join NAME | peer ready | peer leave";
+			return "usage: peer join NAME | peer ready | peer rpc TARGET METHOD [ARG...] | peer leave";
+		}
+
+		static string PeerRpc(string[] w) {
+			if (w.Length < 2) return "usage: peer rpc TARGET METHOD [ARG...]";
+			// The view by id, else the longest start of the words that names an object with a view (paths may hold spaces)
+			int k = 1;
+			PhotonView view = int.TryParse(w[0], NumberStyles.Integer, inv, out int id)
+				? UnityEngine.Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.viewID == id) : null;
+			for (int n = w.Length - 1; !view && n >= 1; n--) {
+				GameObject g = Find(string.Join(" ", w, 0, n));
+				if (g && g.GetComponent<PhotonView>() is PhotonView v) { view = v; k = n; }
+			}
+			if (!view) return "no view " + w[0];
+			string[] args = w.Skip(k + 1).ToArray();
+			MethodInfo m = view.GetComponents<MonoBehaviour>()
+				.SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				.FirstOrDefault(x => x.Name == w[k] && x.IsDefined(typeof(PunRPC), true) && x.GetParameters().Length == args.Length);
+			if (m == null) return $"no [PunRPC] method {w[k]} taking {args.Length} argument(s) on {view}";
+			PhotonPeer.RPC(view, w[k], m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, inv)).ToArray());
+			return null;
 		}
 
 		static string Cell(int x, int y) {
@@ -273,7 +296,7 @@ namespace Example {
 				foreach (Zone z in Zone.allZones.Where(z => z && z.hex == h))
 					line += $" zone {z.stats.subtype}" + (z.team == Team.none ? "" : " " + z.team) + (z.tutorialIndex >= 0 ? " step " + z.tutorialIndex : "");
 				Unit u = h.unit;
-				if (u) line += $" unit {Short(u.stats.name, "Unit-")} {u.team} hp {u.currentHp}/{u.stats.hp} str {u.fightingHp} mp {u.movePoints} sup {u.suppression}" + (u.visible ? "" : " hidden");
+				if (u) line += $" unit {Short(u.stats.name, "Unit-")} {u.team} hp {u.currentHp}/{u.stats.hp} str {u.fightingHp} mp {u.movePoints} sup {u.suppression} view {u.photonView.viewID}" + (u.visible ? "" : " hidden");
 				if (!h.revealed) line += " fog";
 				o.WriteLine(line);
 			}

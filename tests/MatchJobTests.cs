@@ -93,9 +93,9 @@ public class MatchJobTests : SceneTest {
 
 		string board = Board;
 		Assert.Equal(new[] {
-			"0,0 Plains zone deploy blue unit Infantry blue hp 10/10 str 10 mp 2 sup 0",
-			"1,0 Forest zone victory unit ATGun red hp 8/8 str 8 mp 2 sup 0",
-			"2,0 Hill unit LightTank red hp 10/10 str 10 mp 3 sup 0",
+			"0,0 Plains zone deploy blue unit Infantry blue hp 10/10 str 10 mp 2 sup 0 view 1001",
+			"1,0 Forest zone victory unit ATGun red hp 8/8 str 8 mp 2 sup 0 view 1002",
+			"2,0 Hill unit LightTank red hp 10/10 str 10 mp 3 sup 0 view 1003",
 			"3,0 Lake fog", "4,0 Line-River fog",
 		}, board.Trim().Split('\n').Select(l => l.Trim()));
 		Assert.Equal(5, Host.log.Count(l => l.Contains("cannot be spawned")));
@@ -218,7 +218,7 @@ public class MatchJobTests : SceneTest {
 		Assert.Equal(3, path.positionCount);
 		ClickCell(4, 4);
 		Run("frames 2");
-		Assert.Equal("4,4 Line-River unit Infantry blue hp 10/10 str 10 mp 0 sup 0", Line(Board, "4,4"));
+		Assert.Equal("4,4 Line-River unit Infantry blue hp 10/10 str 10 mp 0 sup 0 view 1001", Line(Board, "4,4"));
 		Assert.Equal("2,3 Forest", Line(Board, "2,3"));
 		Assert.Equal(0, path.positionCount);
 	}
@@ -236,8 +236,8 @@ public class MatchJobTests : SceneTest {
 		ClickCell(1, 0);
 		Run("frames 2");
 		// 5 damage on plains; the answer comes at the strength the hit left
-		Assert.Matches(@"^1,0 Plains unit Infantry red hp 5/10 str \d mp 2 sup [12]$", Line(Board, "1,0"));
-		Assert.Matches(@"^0,0 Plains unit Infantry blue hp [89]/10 str \d mp 0 sup [12]$", Line(Board, "0,0"));
+		Assert.Matches(@"^1,0 Plains unit Infantry red hp 5/10 str \d mp 2 sup [12] view 1002$", Line(Board, "1,0"));
+		Assert.Matches(@"^0,0 Plains unit Infantry blue hp [89]/10 str \d mp 0 sup [12] view 1001$", Line(Board, "0,0"));
 		Assert.Equal(0, arc.positionCount);
 	}
 
@@ -284,7 +284,7 @@ public class MatchJobTests : SceneTest {
 	[Fact]
 	public void FogOfWar_HidesTheEnemyOutOfSight_AndTheDebugTogglesLiftItAndShowOverlays() {
 		Play(river);
-		Assert.EndsWith("unit Infantry red hp 10/10 str 10 mp 2 sup 0 hidden fog", Line(Board, "7,4"));
+		Assert.EndsWith("unit Infantry red hp 10/10 str 10 mp 2 sup 0 view 1003 hidden fog", Line(Board, "7,4"));
 		Assert.Equal("3,4 Plains", Line(Board, "3,4"));
 
 		Run("set Canvas/DebugPanel/Vision on", "set Canvas/DebugPanel/Fog off", "frames 1");

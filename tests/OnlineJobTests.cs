@@ -66,6 +66,50 @@ public class OnlineJobTests : SceneTest {
 	}
 
 	[Fact]
+	public void OnlineMatch_OrdersGoToBothSides_ThePeerPlaysByRpc_AndItsLeavingGivesTheWin() {
+		Run("scene CustomMapSelection", "frames 2", "click Content/UIMapInfo(Clone)");
+		Connect(null);
+		Run("click " + tab + "CreateCustom", "frames 5", "peer join Ann", "frames 2", "click " + tab + "StartGame", "frames 2", "peer ready",
+			"frames 3", "click Canvas/UnitPool/UnitToken(Clone)", "frames 1", "click Canvas/ReadyButton", "frames 1", "peer ready", "frames 300",
+			"set Canvas/DebugPanel/FastAnim on");
+		Assert.Equal("Game", Scene);
+		void Click(int x, int y) => Run($"cell {x} {y}", "mouse down 0", "frames 1", "mouse up 0", "frames 1");
+		Unit Of(int view) => Unit.allUnits.Single(u => u.photonView.viewID == view);
+
+		// Blue deploys its infantry (view 1003) and walks it a hex, and the map's infantry (1001) to the river
+		Run("down Canvas/DeploymentPanel/List/UnitToken(Clone)");
+		Click(0, 3);
+		Click(0, 3);
+		Click(1, 3);
+		Click(2, 3);
+		Click(4, 3);
+		Assert.True(Logged("RPC MoveRPC(1, 3) to All on view 1003") && Logged("RPC MoveRPC(4, 3) to All on view 1001"));
+		Assert.Equal((new Vector3Int(1, 3, 0), new Vector3Int(4, 3, 0)), (Of(1003).gridLoc, Of(1001).gridLoc));
+
+		// Ann sets blue's goal; on her turn she deploys an infantry and walks it towards the river
+		Run("peer rpc TurnManager SetVpGoal 0 3", "click Canvas/EndTurnButton", "frames 2", "peer rpc MapManager CreateUnitOnNetwork 10 1 8 4 2001",
+			"peer rpc 2001 MoveRPC 6 4", "frames 2", "peer rpc TurnManager EndTurn", "frames 2");
+		Assert.Equal((3, 0, new Vector3Int(6, 4, 0)), (Player.localPlayer.vpGoal, TurnManager.activePlayerIndex, Of(2001).gridLoc));
+
+		// Blue crosses and attacks: 5 damage on plains, and the answer at the strength left
+		Click(4, 3);
+		Click(5, 3);
+		Click(6, 4);
+		Assert.True(Logged("RPC AttackRPC(2001) to All on view 1001"));
+		int hp = Of(1001).currentHp;
+		Assert.Equal((5, true), (Of(2001).currentHp, hp is 8 or 9));
+
+		// Ann attacks back at full strength (2 damage), blue answers, and her turn ends into blue's
+		Run("click Canvas/EndTurnButton", "frames 2", "peer rpc 2001 AttackRPC 1001", "frames 2", "peer rpc TurnManager EndTurn", "frames 2");
+		Assert.Equal((hp - 2, true), (Of(1001).currentHp, Of(2001).currentHp < 5));
+		Assert.True(Player.localPlayer.isMyTurn);
+
+		Run("peer leave", "frames 5");
+		Assert.True(Logged("RPC ResignRPC(0)"));
+		Assert.True(Player.localPlayer.victorious);
+	}
+
+	[Fact]
 	public void SteamFriendButton_JoinsTheRoomTheFriendMadeForUsBoth() {
 		Steam("{\"id\": 5, \"name\": \"Ann\", \"playingThisGame\": true}", "{\"id\": 9, \"name\": \"Bob\"}");
 		Connect();

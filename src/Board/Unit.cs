@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using JetBrains.Annotations;
 using Strategy.UI;
 using UnityEngine;
 using SolriVia;
@@ -39,6 +40,10 @@ namespace Strategy {
 		internal bool visible { get; private set; } = true;
 		private Unit target;
 		private bool ordering;
+		/// <summary>
+		/// The callback of the order given on this side, until its RPC carries the order out.
+		/// </summary>
+		private Action orderCallback;
 
 		internal int fightingHp => Mathf.Max(0, currentHp - suppression);
 		internal bool canAttack => isMyTurn && attacksLeft > 0 && !(stats.deploys && movedThisTurn);
@@ -159,16 +164,32 @@ namespace Strategy {
 		}
 
 		/// <summary>
-		/// Attacks target, which answers a direct attack it survives when it reaches back. False,
-		/// and nothing happens, when the attack can't be made.
+		/// Attacks target, which answers a direct attack it survives when it reaches back: checked
+		/// here, carried out on both sides by AttackRPC. False, and nothing happens, when the
+		/// attack can't be made.
 		/// </summary>
 		internal bool AttackOrder(Unit target, Action callback) {
 			if (busy || !target || !canAttack || target.team == team || !HexGrid.Rangefind(this, target))
 				return false;
+			orderCallback = callback;
+			photonView.RPC(nameof(AttackRPC), PhotonTargets.All, target.photonView.viewID);
+			return true;
+		}
+
+		[PunRPC, UsedImplicitly]
+		private void AttackRPC(int targetViewId) {
 			attacksLeft--;
 			movePoints = 0;
-			StartCoroutine(Attack(target, callback));
-			return true;
+			StartCoroutine(Attack(allUnits.Find(u => u.photonView.viewID == targetViewId), TakeCallback()));
+		}
+
+		/// <summary>
+		/// The callback of the order given on this side (null for the other side's orders).
+		/// </summary>
+		private Action TakeCallback() {
+			Action callback = orderCallback;
+			orderCallback = null;
+			return callback;
 		}
 
 		private IEnumerator Attack(Unit defender, Action callback) {
@@ -322,17 +343,22 @@ namespace Strategy {
 		}
 
 		/// <summary>
-		/// Walks towards destination as far as the move points pay for. False, and nothing
-		/// happens, when an order is playing, no move points are left or no step can be made.
+		/// Walks towards destination as far as the move points pay for: checked here, carried out
+		/// on both sides by MoveRPC. False, and nothing happens, when an order is playing, no move
+		/// points are left or no step can be made.
 		/// </summary>
 		internal bool MoveOrder(Hex destination, Action callback) {
-			if (busy || movePoints <= 0)
+			if (busy || movePoints <= 0 || PlanPath(destination).Count < 2)
 				return false;
-			List<Hex> path = PlanPath(destination);
-			if (path.Count < 2)
-				return false;
-			StartCoroutine(Move(path, callback));
+			orderCallback = callback;
+			Vector3Int cell = destination.gridLoc;
+			photonView.RPC(nameof(MoveRPC), PhotonTargets.All, cell.x, cell.y);
 			return true;
+		}
+
+		[PunRPC, UsedImplicitly]
+		private void MoveRPC(int x, int y) {
+			StartCoroutine(Move(PlanPath(HexGrid.table[new Vector3Int(x, y, 0)]), TakeCallback()));
 		}
 
 		private IEnumerator Move(List<Hex> path, Action callback) {
