@@ -42,7 +42,7 @@ namespace Strategy.AI
             {
                 var emptyZones = ai.deployZones.Where(z => !z.hex.occupied).ToList();
                 if (emptyZones.Count <= 0) yield break;
-                Unit.Create(MapManager.instance.unitPrefab, ai.pool[0], ai.team, emptyZones[0].gridLoc, 0, MapManager.instance.unitParent);
+                Unit.Create(MapManager.instance.unitPrefab, ai.pool[0], ai.team, emptyZones[0].gridLoc, PhotonNetwork.AllocateViewID(), MapManager.instance.unitParent);
                 ai.pool.RemoveAt(0);
                 yield return null;
             }
