@@ -165,6 +165,7 @@ public class BoardTests : EngineTest {
 	[Theory]
 	[InlineData("PFFP/PPPP", "Unit-LightTank", 3, 2, 1, 0, -1)] // the cheapest path, round the forest
 	[InlineData("PPRPP", "Unit-LightTank", 4, 2, 0, 0, -1)] // a river ends the move
+	[InlineData("PRP/PPP", "Unit-LightTank", 2, 2, 0, 0, -1)] // but a way round it that arrives is taken
 	[InlineData("PLPPP", "Unit-Infantry", 4, 0, 0, 2, -1)] // a lake can't be entered: no step
 	[InlineData("PPPPP", "Unit-Infantry", 2, 1, 0, 1, 2)] // an occupied destination is walked up to
 	public void Move_StopsWhereThePathEnds(string rows, string stats, int to, int endX, int endY, int pointsLeft, int blocker) {

@@ -303,6 +303,10 @@ public class MatchJobTests : SceneTest {
 		ClickCell(2, 3);
 		Run("cell 3 4", "frames 1");
 		Assert.Contains("textmesh \"1\\n+ 0.0\\n= 1.0\"", Run("print Board/Hexes/Hex 3,4"));
+		// Turned off, the path costs clear from the labels, arrows too
+		hex = Run("set Canvas/DebugPanel/PathCosts off", "frames 1", "print Board/Hexes/Hex 3,4");
+		Assert.Contains("Text (inactive)", hex);
+		Assert.Contains("DebugArrow (inactive)", hex);
 	}
 
 	// Job 14: the end of a match
@@ -322,6 +326,7 @@ public class MatchJobTests : SceneTest {
 		Assert.Contains(win ? "VictoryBanner\n" : "VictoryBanner (inactive)", banner);
 		Assert.Contains(win ? "DefeatBanner (inactive)" : "DefeatBanner\n", banner);
 		Assert.Contains(win ? "text \"Celebrate\"" : "text \"Concede\"", banner);
+		Assert.DoesNotMatch("fog|hidden", Board); // lifted over the whole board, the enemy shown
 		Assert.Contains(win ? "blue local vp 1/1 fp 12 pool [] units 1 ready False victorious" : "red ai vp 1/1 fp 12 pool [] units 1 ready False victorious", Players);
 		Assert.Equal(win ? 1 : 0, PlayerPrefs.GetInt("MissionPoints", 0));
 		Assert.Equal(win ? 1 : 0, PlayerPrefs.GetInt("MISSION_01_COMPLETE", 0));

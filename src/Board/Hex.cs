@@ -66,15 +66,20 @@ namespace Strategy {
 
 		#region Debug overlays
 
-		private bool coordsShown, gridShown = true;
+		private bool coordsShown, gridShown = true, pathCostShown;
 		private static readonly Color seenColour = new Color(0, 1, 0, .3f), unseenColour = new Color(1, 0, 0, .3f);
 		private Color visionShown = Color.clear;
 
 		private void Update() {
-			// Only changes are applied, so the path costs written into the debug label stay.
+			// Only changes are applied, so the path costs written into the debug label stay while they are shown.
 			if (coordsShown != DebugTogglesUI.showCoords && debug) {
 				coordsShown = DebugTogglesUI.showCoords;
 				debug.Log(coordsShown ? $"{gridLoc.x},{gridLoc.y}" : string.Empty);
+			}
+			if (pathCostShown != DebugTogglesUI.showPathCost) {
+				pathCostShown = DebugTogglesUI.showPathCost;
+				if (!pathCostShown)
+					UnsetCost();
 			}
 			Color vision = !DebugTogglesUI.showVision ? Color.clear : seen ? seenColour : unseenColour;
 			if (vision != visionShown && debug) {
@@ -86,6 +91,13 @@ namespace Strategy {
 				Transform outline = transform.Find("Outline");
 				if (outline)
 					outline.gameObject.SetActive(gridShown);
+			}
+			// Fog turned off (as at a match's end) reveals the hex and the unit on it.
+			if (!DebugTogglesUI.showFog && !revealed) {
+				revealed = true;
+				Unit u = unit;
+				if (u)
+					u.UpdateVisible();
 			}
 		}
 

@@ -249,8 +249,9 @@ namespace Strategy {
 		/// <summary>
 		/// The hexes this unit would walk towards destination, starting with its own: the
 		/// cheapest path (impassable and occupied hexes can't be entered; an occupied destination
-		/// is walked up to), cut where the move points run out or after a sticky hex. Only the
-		/// start when no step can be made.
+		/// is walked up to; one that arrives within the move points without going on from a
+		/// sticky hex comes first), cut where the move points run out or after a sticky hex. Only
+		/// the start when no step can be made.
 		/// </summary>
 		internal List<Hex> PlanPath(Hex destination) {
 			var path = new List<Hex>();
@@ -267,26 +268,36 @@ namespace Strategy {
 				if (h)
 					taken.Add(h);
 			}
-			// Dijkstra: each hex entered costs its move price.
-			var cost = new Dictionary<Hex, int> { [start] = 0 };
-			var cameFrom = new Dictionary<Hex, Hex>();
-			var open = new PriorityQueue<Hex, int>();
-			open.Enqueue(start, 0);
-			while (open.TryDequeue(out Hex current, out int c)) {
-				if (c > cost[current])
-					continue;
-				if (current == destination)
-					break;
-				foreach (Hex n in current.adjacent) {
-					if (!n || n.knownImpassable || (taken.Contains(n) && n != destination))
+			// Dijkstra: each hex entered costs its move price. Entering a sticky hex ends the move,
+			// so the first search goes on from none (but the start), and stands when it arrives
+			// within the move points; else the second goes through them, to be cut at the first.
+			Dictionary<Hex, int> cost = null;
+			Dictionary<Hex, Hex> cameFrom = null;
+			for (int pass = 0; pass < 2; pass++) {
+				cost = new Dictionary<Hex, int> { [start] = 0 };
+				cameFrom = new Dictionary<Hex, Hex>();
+				var open = new PriorityQueue<Hex, int>();
+				open.Enqueue(start, 0);
+				while (open.TryDequeue(out Hex current, out int c)) {
+					if (c > cost[current])
 						continue;
-					int nc = c + n.stats.movePrice;
-					if (cost.TryGetValue(n, out int known) && known <= nc)
+					if (current == destination)
+						break;
+					if (pass == 0 && current != start && current.stats.sticky)
 						continue;
-					cost[n] = nc;
-					cameFrom[n] = current;
-					open.Enqueue(n, nc);
+					foreach (Hex n in current.adjacent) {
+						if (!n || n.knownImpassable || (taken.Contains(n) && n != destination))
+							continue;
+						int nc = c + n.stats.movePrice;
+						if (cost.TryGetValue(n, out int known) && known <= nc)
+							continue;
+						cost[n] = nc;
+						cameFrom[n] = current;
+						open.Enqueue(n, nc);
+					}
 				}
+				if (cost.TryGetValue(destination, out int arrived) && arrived <= movePoints)
+					break;
 			}
 			if (DebugTogglesUI.showPathCost) {
 				foreach (Hex h in costsShown) {
