@@ -348,7 +348,7 @@ namespace Example {
 		}
 
 		static void RegisterTest(string name, System.Action<GameObject, TestScene> build) => SceneManager.Register("Test-" + name, () => {
-			Random.InitState(1);
+			Random.InitState(103);
 			MapManager.selectedMap = LoadAllMaps.LoadMapFile(testMap, MapType.included);
 			Build();
 			GameObject t = Obj("Test");

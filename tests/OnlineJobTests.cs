@@ -91,16 +91,20 @@ public class OnlineJobTests : SceneTest {
 			"peer rpc 2001 MoveRPC 6 4", "frames 2", "peer rpc TurnManager EndTurn", "frames 2");
 		Assert.Equal((3, 0, new Vector3Int(6, 4, 0)), (Player.localPlayer.vpGoal, TurnManager.activePlayerIndex, Of(2001).gridLoc));
 
-		// Blue crosses and attacks: 5 damage on plains, and the answer at the strength left
+		// Blue crosses and attacks: 5 damage on plains, and the answer at the strength left; blue rolls both suppressions
 		Click(4, 3);
 		Click(5, 3);
 		Click(6, 4);
-		Assert.True(Logged("RPC AttackRPC(2001) to All on view 1001"));
+		Assert.True(Logged($"RPC AttackRPC(2001, {Of(2001).suppression}, {Of(1001).suppression}) to All on view 1001"));
 		int hp = Of(1001).currentHp;
 		Assert.Equal((5, true), (Of(2001).currentHp, hp is 8 or 9));
 
-		// Ann attacks back at full strength (2 damage), blue answers, and her turn ends into blue's
-		Run("click Canvas/EndTurnButton", "frames 2", "peer rpc 2001 AttackRPC 1001", "frames 2", "peer rpc TurnManager EndTurn", "frames 2");
+		// Ann attacks back at full strength (2 damage) with her rolls, blue answers, and her turn ends into blue's
+		Run("click Canvas/EndTurnButton", "frames 2");
+		int suppression = Of(1001).suppression;
+		Run("peer rpc 2001 AttackRPC 1001 2 1", "frames 2");
+		Assert.Equal((suppression + 2, 1), (Of(1001).suppression, Of(2001).suppression));
+		Run("peer rpc TurnManager EndTurn", "frames 2");
 		Assert.Equal((hp - 2, true), (Of(1001).currentHp, Of(2001).currentHp < 5));
 		Assert.True(Player.localPlayer.isMyTurn);
 

@@ -165,22 +165,24 @@ namespace Strategy {
 
 		/// <summary>
 		/// Attacks target, which answers a direct attack it survives when it reaches back: checked
-		/// here, carried out on both sides by AttackRPC. False, and nothing happens, when the
-		/// attack can't be made.
+		/// here, with the suppression of the strike and of the answer rolled here, and carried out
+		/// on both sides by AttackRPC. False, and nothing happens, when the attack can't be made.
 		/// </summary>
 		internal bool AttackOrder(Unit target, Action callback) {
 			if (busy || !target || !canAttack || target.team == team || !HexGrid.Rangefind(this, target))
 				return false;
 			orderCallback = callback;
-			photonView.RPC(nameof(AttackRPC), PhotonTargets.All, target.photonView.viewID);
+			photonView.RPC(nameof(AttackRPC), PhotonTargets.All, target.photonView.viewID, stats.randomSuppressDamage,
+				target.stats.randomSuppressDamage);
 			return true;
 		}
 
 		[PunRPC, UsedImplicitly]
-		private void AttackRPC(int targetViewId) {
+		private void AttackRPC(int targetViewId, int suppressed, int answerSuppressed) {
 			attacksLeft--;
 			movePoints = 0;
-			StartCoroutine(Attack(allUnits.Find(u => u.photonView.viewID == targetViewId), TakeCallback()));
+			StartCoroutine(Attack(allUnits.Find(u => u.photonView.viewID == targetViewId), suppressed, answerSuppressed,
+				TakeCallback()));
 		}
 
 		/// <summary>
@@ -192,19 +194,19 @@ namespace Strategy {
 			return callback;
 		}
 
-		private IEnumerator Attack(Unit defender, Action callback) {
+		private IEnumerator Attack(Unit defender, int suppressed, int answerSuppressed, Action callback) {
 			busy = ordering = true;
 			HideGuides();
 			bool indirect = stats.attackType == UnitStats.ATTACKTYPE.indirect;
 			Aim(defender);
 			if (!DebugTogglesUI.fastAnim)
 				yield return new WaitForSeconds(strikeTime / animSpeed);
-			Strike(defender, indirect);
+			Strike(defender, indirect, suppressed);
 			if (!indirect && defender && defender.currentHp > 0 && HexGrid.Rangefind(defender, this, true)) {
 				defender.Aim(this);
 				if (!DebugTogglesUI.fastAnim)
 					yield return new WaitForSeconds(strikeTime / animSpeed);
-				defender.Strike(this, false);
+				defender.Strike(this, false, answerSuppressed);
 			}
 			// Nothing below yields, so it runs even when this unit has just died.
 			busy = ordering = false;
@@ -222,11 +224,10 @@ namespace Strategy {
 		}
 
 		/// <summary>
-		/// One hit on d: hit points (direct only) and suppression, its number, a camera shake, and
-		/// death at 0 hit points.
+		/// One hit on d: hit points (direct only) and the suppression rolled, its number, a camera
+		/// shake, and death at 0 hit points.
 		/// </summary>
-		private void Strike(Unit d, bool indirect) {
-			int suppressed = stats.randomSuppressDamage;
+		private void Strike(Unit d, bool indirect, int suppressed) {
 			int damage = indirect ? 0 : (int)d.Prick(this);
 			d.suppression += suppressed;
 			if (!indirect) {
