@@ -344,13 +344,17 @@ public class MatchJobTests : SceneTest {
 	[InlineData("Cal1")]
 	[InlineData("Zac1")]
 	public void AIModule_PlaysItsTurns(string module) {
-		Play(Map("Plain", 4, Row(P, P, P, P, P, P, P, P), new[] { 0, 0, Inf, blue, 7, 0, Inf, red }, new int[0]), module);
-		for (int turn = 1; turn <= 2; turn++) {
+		// Three more red units sit between lakes, unable to move: Zac1 tries them again until its loop runs out each turn
+		Play(Map("Plain", 4, Row(P, P, P, P, P, P, P, P, L, P, L, P, L, P, L),
+			new[] { 0, 0, Inf, blue, 7, 0, Inf, red, 9, 0, Inf, red, 11, 0, Inf, red, 13, 0, Inf, red }, new int[0]), module);
+		for (int turn = 1; turn <= 3; turn++) {
 			Run("key down End", "frames 1", "key up End");
-			Until(() => TurnManager.turnNumber == turn && TurnManager.activePlayerIndex == 0, 600);
+			Until(() => TurnManager.turnNumber == turn && TurnManager.activePlayerIndex == 0, 2000);
+			// Each of its turns the red infantry walked its two hexes towards blue
+			if (turn == 2) Assert.StartsWith("3,0 Plains unit Infantry red hp 10/10", Line(Board, "3,0"));
 		}
-		// Each of its turns the red infantry walked its two hexes towards blue
-		Assert.StartsWith("3,0 Plains unit Infantry red hp 10/10", Line(Board, "3,0"));
+		// and in the third it reached blue and attacked it, nothing of the turns before left in Zac1's queue
+		Assert.Matches(@"^0,0 Plains unit Infantry blue hp \d/10", Line(Board, "0,0"));
 		Assert.Equal(module == "Cal1", Logged("AIModule_Cal1.MoveRoutine"));
 	}
 

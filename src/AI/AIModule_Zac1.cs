@@ -50,6 +50,9 @@ namespace Strategy.AI
 
         private void BuildUnitQueue()
         {
+            phase1.Clear();
+            phase2.Clear();
+            actionQueue.Clear();
             foreach (Unit u in ai.units)
             {
                 if (u.stats.attackType == UnitStats.ATTACKTYPE.indirect) phase1.Enqueue(u);
