@@ -19,6 +19,7 @@ namespace Strategy
         /// </summary>
         internal static CamRig instance;
         private Camera cam;
+        private bool zoomed;
         [SerializeField] private Transform camUpTransform;
         [SerializeField] private Transform camDownTransform;
 		
@@ -212,6 +213,9 @@ namespace Strategy
             // The smoothed value chases the target at a rate of about 10 per second.
             camLerpSmooth = Mathf.Lerp(camLerpSmooth, camLerp, Time.deltaTime * 10);
 
+            // Once a zoom starts, the camera stays where the zoom takes it.
+            if (zoomed)
+                return;
             cam.transform.position = Vector3.Lerp(camUpTransform.position, camDownTransform.position, camLerpSmooth);
             cam.transform.rotation = Quaternion.Slerp(camUpTransform.rotation, camDownTransform.rotation, camLerpSmooth);
             cam.fieldOfView = Mathf.Lerp(farFov, closeFov, camLerpSmooth);
@@ -361,11 +365,13 @@ namespace Strategy
         }
 
         /// <summary>
-        /// Moves and turns the camera itself toward p over about 1.7 s, with panning blocked.
+        /// Moves and turns the camera itself toward p over about 1.7 s, with panning blocked, and
+        /// leaves it there.
         /// </summary>
         private IEnumerator DoZoom(Vector3 p)
         {
             pannable = false;
+            zoomed = true;
             var t = 0F;
             while (t < 1)
             {
