@@ -118,7 +118,7 @@ namespace Strategy {
 		/// First, depcrecated way of creating a unique room - CreateOrJoinPrivateRoom is preferable!
 		///</summary>
 		internal static bool CreateCustomRoom() {
-			Log($"Setting custom room property Map to {MapManager.selectedMap.path}");
+			Log($"Setting custom room property Map to {MapManager.selectedMap?.path}");
 			var customProperties = new ExitGames.Client.Photon.Hashtable {
 				{"Seed", Random.Range(int.MinValue, int.MaxValue)}
 			};

@@ -52,6 +52,12 @@ public class MenuJobTests : SceneTest {
 		Assert.Equal(string.Join("\n", "Ambience = 0.3", "AnimSpeed = 0.5", "AttentiveCamera = 0", "EdgePanning = 0", "Fullscreen = 1",
 			"I2 Language = \"de\"", "Language = 1", "Master = 0.4", "Music = 0.2", "PanSpeed = 2", "PlayerName = \"Zed\"", "Resolution = 0", "SFX = 0.1",
 			"ScreenHeight = 720", "ScreenMode = 1", "ScreenWidth = 1280", "ShadowQuality = 2", "TextureQuality = 2", "VSync = 2", ""), Run("print prefs").Replace("\r", ""));
+		// A later login to the named account, with no name in memory or stored, brings the account's name back
+		typeof(SolriVia.PlayFabManager).GetProperty("playerName").SetValue(null, null);
+		PlayerPrefs.DeleteKey("PlayerName");
+		SolriVia.PlayFabManager.instance.GetAccountInfo();
+		Run("frames 1");
+		Assert.Equal(("Zed", "Zed"), (SolriVia.PlayFabManager.playerName, PlayerPrefs.GetString("PlayerName")));
 
 		// A restart on the same PlayerPrefs file: the language and the screen are in force before the options are opened
 		Host.Reset();

@@ -42,6 +42,11 @@ public class OnlineJobTests : SceneTest {
 	[Fact]
 	public void Automatch_CreatesARoom_ThenAJoinedAndReadiedOpponentLeadsToRequisition() {
 		Connect();
+		// The connection lost while waiting for an opponent: the tab reconnects and offers the matchmaking again
+		Run("click " + tab + "Automatch", "frames 5");
+		PhotonNetwork.Disconnect();
+		Run("frames 10");
+		Assert.True(PhotonNetwork.connectedAndReady && Shown(tab + "Automatch"));
 		Run("click " + tab + "Automatch", "frames 5");
 		Assert.True(PhotonNetwork.inRoom && PhotonNetwork.isMasterClient);
 		Run("peer join Ann", "frames 2");
@@ -167,6 +172,7 @@ public class OnlineJobTests : SceneTest {
 		Run("frames 300");
 		// 100 experience: rank (1 + sqrt(1 + 8 * 100 / 50)) / 2 = 2.56, up from rank 1
 		Assert.Equal(100, PlayFabManager.accountExp);
+		Assert.True(PlayFabManager.hasRankedUp);
 		Assert.True(Shown("XpPanel"));
 		Assert.Equal("2", Text("XpPanel/LevelText"));
 		Assert.Equal(0.56f, Example.Commands.Find("XpSlider").GetComponent<Slider>().value, 0.01f);

@@ -282,8 +282,7 @@ namespace SolriVia
       PlayFabClientAPI.GetAccountInfo(request,
         (GetAccountInfoResult result) =>
         {
-          // The display name is copied to playerName and PlayerPrefs only in the editor, because
-          // debugMe follows Application.isEditor.
+          // The details are logged only in the editor, because debugMe follows Application.isEditor.
           if (debugMe)
           {
             Log("PlayFab Account Details: ");
@@ -297,7 +296,11 @@ namespace SolriVia
             Log(string.Format("Title DisplayName: {0}", result.AccountInfo.TitleInfo.DisplayName));
             Log(string.Format("Title First Login: {0}", result.AccountInfo.TitleInfo.FirstLogin));
             Log(string.Format("Title LastLogin: {0}", result.AccountInfo.TitleInfo.LastLogin));
+          }
 
+          // The account's display name, once it has one, is copied to playerName and PlayerPrefs.
+          if (result.AccountInfo.TitleInfo.DisplayName != null)
+          {
             playerName = result.AccountInfo.TitleInfo.DisplayName;
             PlayerPrefs.SetString("PlayerName", playerName);
           }
@@ -353,6 +356,7 @@ namespace SolriVia
     {
       if (!connected)
       {
+        GamesWonUpdateComplete(false);
         return;
       }
       var request = new GetPlayerStatisticsRequest() { StatisticNames = new List<string>() { "OnlineGamesWon" } };
@@ -528,10 +532,9 @@ namespace SolriVia
     #endregion FriendsList
 
     /// <summary>
-    /// A static field initializer, so it is evaluated once when the class is first used, not each
-    /// time it is read.
+    /// Whether the last statistics refresh raised the rank, worked out each time it is read.
     /// </summary>
-    public static bool hasRankedUp = accountRankInt != previousAccountRankInt;
+    public static bool hasRankedUp { get { return accountRankInt != previousAccountRankInt; } }
 
     private void Log(string msg)
     {

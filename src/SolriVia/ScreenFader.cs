@@ -20,7 +20,7 @@ namespace SolriVia
         }
         private static ScreenFader _instance;
 
-        private void Start()
+        private void Awake()
         {
             cg.alpha = 0;
             text.text = string.Empty;

@@ -72,6 +72,7 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void Invoke() => Call();
 	}
 

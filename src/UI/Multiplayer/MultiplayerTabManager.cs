@@ -34,6 +34,7 @@ namespace Strategy.UI.Multiplayer {
         private bool startGameButtonCallback;
 
         private bool raised = false;
+        private IEnumerator slide;
         private int readyPlayers = 0;
         private Vector3 upPos;
         private Vector3 downPos;
@@ -142,12 +143,11 @@ namespace Strategy.UI.Multiplayer {
                 StartCoroutine(ConnectToServer());
             }
 
-            // StopCoroutine with a new enumerator instance matches no running coroutine, so a
-            // slide still in progress is not stopped by these calls.
-            StopCoroutine(PanelUp());
-            StopCoroutine(PanelDown());
+            // A slide still in progress is stopped, so only one moves the panel.
+            if (slide != null) StopCoroutine(slide);
 
-            StartCoroutine(raised ? PanelDown() : PanelUp());
+            slide = raised ? PanelDown() : PanelUp();
+            StartCoroutine(slide);
         }
 
         void OnClickAutomatch() {
@@ -293,9 +293,10 @@ namespace Strategy.UI.Multiplayer {
             PhotonNetwork.room.IsOpen = true;
             gameStatus.text = MpTab.WAITING_FOR_FRIEND;
 
-            while (PhotonNetwork.room.PlayerCount < 2) {
+            // A lost room or connection is handled as the disconnect button is.
+            while (!PhotonNetwork.inRoom || PhotonNetwork.room.PlayerCount < 2) {
 
-                if (disconnectButtonCallback) {
+                if (disconnectButtonCallback || !PhotonNetwork.inRoom) {
                     DisconnectFromGame();
                     yield break;
                 }
@@ -325,9 +326,10 @@ namespace Strategy.UI.Multiplayer {
             PhotonNetwork.room.IsOpen = true;
             gameStatus.text = MpTab.WAITING_FOR_OPPONENT;
 
-            while (PhotonNetwork.room.PlayerCount < 2) {
+            // A lost room or connection is handled as the disconnect button is.
+            while (!PhotonNetwork.inRoom || PhotonNetwork.room.PlayerCount < 2) {
 
-                if (disconnectButtonCallback) {
+                if (disconnectButtonCallback || !PhotonNetwork.inRoom) {
                     DisconnectFromGame();
                     yield break;
                 }

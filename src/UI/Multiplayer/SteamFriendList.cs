@@ -16,12 +16,18 @@ namespace Strategy.UI.Multiplayer
 
         private void OnEnable()
         {
-            // OnEnable runs on every enable, so the listener and the repeating refresh are added
-            // again each time.
+            // OnEnable runs on every enable, so the repeating refresh is added again each time; the
+            // listener is removed on disable.
             if (button)
                 button.onClick.AddListener(RefreshSteamFriends);
             
             InvokeRepeating(nameof(RefreshSteamFriends), 1.0f, 3.0f);
+        }
+
+        private void OnDisable()
+        {
+            if (button)
+                button.onClick.RemoveListener(RefreshSteamFriends);
         }
         
         private void RefreshSteamFriends()
