@@ -123,7 +123,7 @@ namespace Strategy {
 
 		private void LoadMap () {
 			
-			using(BinaryReader br = new BinaryReader(File.Open(selectedMap.fullPath, FileMode.Open))) {
+			using(BinaryReader br = new BinaryReader(File.OpenRead(selectedMap.fullPath))) {
 				switch(br.ReadByte()) {
 					case 1: LoadMapVer1(br);
 						break;

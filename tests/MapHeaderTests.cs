@@ -61,9 +61,7 @@ public class MapHeaderTests : EngineTest {
 	[Fact]
 	public void PreviewSizePastTheFileEnd_IsRejected() {
 		// Without the check, a version 2 header would read the 10 bytes left as the preview and pass as whole.
-		MapInfo m = LoadAllMaps.LoadMapFile(WriteMap(temp, "Maps/a.map", 2, Preview(5000, 10)), MapType.custom);
-		Assert.Null(m.name);
-		Assert.Null(m.preview);
+		Assert.Null(LoadAllMaps.LoadMapFile(WriteMap(temp, "Maps/a.map", 2, Preview(5000, 10)), MapType.custom));
 		Assert.True(Logged("data may be corrupt"));
 	}
 

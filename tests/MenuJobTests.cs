@@ -111,6 +111,9 @@ public class MenuJobTests : SceneTest {
 		Run("click Buttons/DeleteButton", "frames 1");
 		Assert.False(File.Exists(custom));
 		Assert.Single(Run("print MapList/Content").Split('\n'), l => l.Contains("MapName"));
+		buttons = Run("print Buttons"); // nothing selected: the deleted map can't be played or copied
+		Assert.Contains("PlayButton [button (not interactable)]", buttons);
+		Assert.Contains("DuplicateButton [button (not interactable)]", buttons);
 	}
 
 	[Fact]
@@ -196,6 +199,12 @@ public class MenuJobTests : SceneTest {
 		Run("frames 1", "click Canvas/ReadyButton", "frames 200");
 		Assert.Equal("Game", Scene);
 		Assert.Matches("0 \"[^\"]*\" blue local vp 0/\\d+ .*ready True", Run("print players"));
+
+		// A map of 30 points: the AI buys every unit type to its limit, 6 points are left, and it is readied still
+		MapHeaderTests.WriteMap(data, "Maps/Custom/Big.map", 4, w => { w.Write(0); w.Write(30); });
+		Run("scene CustomMapSelection", "frames 2", "click MapList/Content/UIMapInfo(Clone)", "click Buttons/PlayButton", "frames 300");
+		Assert.Equal("RequisitionMenu", Scene);
+		Assert.True(Player.nonLocalPlayer.ready);
 	}
 
 	public override void Dispose() {

@@ -180,14 +180,17 @@ public class OptionTests : EngineTest {
 		Assert.True(Screen.fullScreen);
 	}
 
-	[Fact]
-	public void ResolutionDropdown_ListsTheSizesAndSetsTheChosenOneKeepingTheMode() {
-		Screen.SetResolution(1920, 1080, false);
+	[Theory]
+	[InlineData(1920, 1080)] // not listed at the current refresh rate
+	[InlineData(1600, 900)] // after a size listed at two rates
+	public void ResolutionDropdown_ListsTheSizesAndSetsTheChosenOneKeepingTheMode(int width, int height) {
+		Screen.SetResolution(width, height, false);
 		GameObject g = Control<ResolutionPrefDropdown>(typeof(Dropdown));
 		g.SetActive(true);
 		Dropdown d = g.GetComponent<Dropdown>();
-		Assert.Equal(Screen.resolutions.Length, d.options.Count);
-		Assert.Equal("1920x1080", d.options[d.value].text); // nothing stored: the current size
+		Assert.Equal(Screen.resolutions.Length - 1, d.options.Count);
+		Assert.Equal($"{width}x{height}", d.options[d.value].text); // nothing stored: the current size
+		Assert.Equal((width, height), (Screen.width, Screen.height));
 
 		d.value = 0;
 		Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));

@@ -137,8 +137,7 @@ namespace Strategy.UI
 					break;
 				}
 
-				// The indirect branch leaves the pen labels and counter colour as they were set
-				// before.
+				// The indirect branch leaves the counter colour as it was set before.
 				case UnitStats.ATTACKTYPE.indirect:
 				{
 					attack.color = GlobalColors.barSupression;
@@ -150,6 +149,7 @@ namespace Strategy.UI
 					outcomeBg.color = GlobalColors.barSupression;
 
 					attackDR.enabled = counterDR.enabled = counterDRImg.enabled = attackDRImg.enabled = false;
+					attackPen.enabled = counterPen.enabled = counterPenImg.enabled = attackPenImg.enabled = false;
 
 					break;
 				}

@@ -134,10 +134,13 @@ namespace Strategy.UI
             if (MapManager.selectedMap == null)
                 return;
 
-            // Deletes by path relative to the data folder, then rebuilds the list and hides the
-            // now stale preview.
+            // Deletes by path relative to the data folder, then rebuilds the list, drops the
+            // selection with its buttons and hides the now stale preview.
             File.Delete(Path.Combine(Application.dataPath, MapManager.selectedMap.path));
             GetComponentInChildren<LoadAllMaps>().ReadAllMaps();
+            MapManager.selectedMap = null;
+            foreach (var button in disabledUntilSelect)
+                button.interactable = false;
             bigPreview.enabled = false;
         }
 

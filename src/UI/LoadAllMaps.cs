@@ -97,7 +97,7 @@ namespace Strategy.UI
 
         /// <summary>
         /// Reads only the header (name, creator, time, preview, points), never the map body.
-        /// Returns null for non-.map files and unknown versions.
+        /// Returns null for non-.map files, unknown versions and unreadable headers.
         /// </summary>
         internal static MapInfo LoadMapFile(string relativePath, MapType type, ulong workshopId = 0)
         {
@@ -110,7 +110,7 @@ namespace Strategy.UI
                 return null;
 
             MapInfo mapInfo = new MapInfo { type = type, path = relativePath, workshopId = workshopId };
-            using (BinaryReader reader = new BinaryReader(File.Open(mapInfo.fullPath, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(mapInfo.fullPath)))
             {
                 try
                 {
@@ -138,9 +138,9 @@ namespace Strategy.UI
                 }
                 catch
                 {
-                    // When reading fails partway, the partly filled mapInfo is still returned and
-                    // listed.
+                    // When reading fails partway, the map is not listed.
                     Debug.LogError($"Failed to load map file '{relativePath}' - data may be corrupt");
+                    return null;
                 }
 
                 return mapInfo;

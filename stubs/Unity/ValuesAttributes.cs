@@ -78,6 +78,7 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase {
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0) => Call(arg0);
 	}
 }

@@ -57,13 +57,14 @@ namespace UnityEngine {
 
 	public enum FullScreenMode { FullScreenWindow, Windowed }
 
-	/// <summary>A pretend display, 1920x1080 full screen at first; SetResolution and fullScreen keep the values in
+	/// <summary>A pretend display, 1920x1080 full screen at 60 Hz at first, whose modes list 1280x720 at two refresh rates and
+	/// 1920x1080 at 144 Hz alone, as a display's list may; SetResolution and fullScreen keep the values in
 	/// PlayerPrefs ("ScreenWidth", "ScreenHeight", "ScreenMode"), as the player keeps them from one run to the next.</summary>
 	public static class Screen {
 		static readonly Resolution[] modes = {
-			R(1280, 720), R(1366, 768), R(1600, 900), R(1920, 1080), R(2560, 1440),
+			R(1280, 720, 50), R(1280, 720), R(1366, 768), R(1600, 900), R(1920, 1080, 144), R(2560, 1440),
 		};
-		static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
+		static Resolution R(int w, int h, int hz = 60) => new Resolution { width = w, height = h, refreshRate = hz };
 		static Resolution current => R(PlayerPrefs.GetInt("ScreenWidth", 1920), PlayerPrefs.GetInt("ScreenHeight", 1080));
 		static FullScreenMode mode => (FullScreenMode)PlayerPrefs.GetInt("ScreenMode", (int)FullScreenMode.FullScreenWindow);
 

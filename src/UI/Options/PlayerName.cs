@@ -69,6 +69,8 @@ namespace Strategy.UI.Options {
         }
 
         void OnDisable() {
+            input.onEndEdit.RemoveListener(OnSubmit);
+
             // On close, PlayFab is updated if its name differs from the locally stored one.
             if (SolriVia.PlayFabManager.connected && SolriVia.PlayFabManager.playerName != PlayerPrefs.GetString("PlayerName", GetDefaultName())) {
                 playerName = PlayerPrefs.GetString("PlayerName", GetDefaultName());

@@ -39,9 +39,11 @@ namespace Strategy.UI.Options {
 
             dropdown.value = pref;
 
-            // The listener is added on every enable and never removed, so each re-enable adds one
-            // more call per change.
             dropdown.onValueChanged.AddListener(OnValueChanged);
+        }
+
+        void OnDisable() {
+            dropdown.onValueChanged.RemoveListener(OnValueChanged);
         }
 
         void OnValueChanged(int val) {

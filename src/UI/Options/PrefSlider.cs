@@ -37,6 +37,10 @@ namespace Strategy.UI.Options {
             valueText.text = string.Format("{0:0.0}x", pref);
         }
 
+        void OnDisable() {
+            slider.onValueChanged.RemoveListener(OnValueChanged);
+        }
+
         void OnValueChanged(float val) {
             pref = val / 10f;
 

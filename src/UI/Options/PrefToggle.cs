@@ -31,6 +31,10 @@ namespace Strategy.UI.Options {
             toggle.onValueChanged.AddListener(OnClick);
         }
 
+        void OnDisable() {
+            toggle.onValueChanged.RemoveListener(OnClick);
+        }
+
         void OnClick(bool val) {
             pref = val;
         }

@@ -14,9 +14,9 @@ namespace Strategy.UI.Options {
 
         protected override int defaultValue {
             get {
-                // Returns -1 when the current resolution is not found in the list, for example
-                // because the refresh rate differs.
-                return Array.IndexOf(Screen.resolutions, Screen.currentResolution);
+                // The entry of the current size at any refresh rate: the list merges the rates of a
+                // size, so Screen.resolutions indexes don't fit it.
+                return dropdown.options.FindIndex(o => o.text == string.Format("{0}x{1}", Screen.currentResolution.width, Screen.currentResolution.height));
             }
         }
 

@@ -73,6 +73,11 @@ namespace Strategy.UI.Options
             bus.setVolume(slider.normalizedValue);
         }
 
+        void OnDisable()
+        {
+            slider.onValueChanged.RemoveListener(OnValueChanged);
+        }
+
         void OnValueChanged(float value)
         {
             volume = slider.normalizedValue;

@@ -83,9 +83,9 @@ namespace Strategy.UI.Requisition
 
         IEnumerator AutoRequisition(Player p, bool lockIn = true)
         {
-            // Buys random units while more than 2 points remain, one every 0.1 s; failed attempts
-            // also cost a tick.
-            while (p.forcePoints > 2)
+            // Buys random units while more than 2 points remain and some unit type is affordable and
+            // under its limit, one every 0.1 s; failed attempts also cost a tick.
+            while (p.forcePoints > 2 && tokens.Any(d => d.stats.pointCost <= p.forcePoints && !d.PlayerMaxed(p)))
             {
                 UnitToken t = tokens[Random.Range(0, tokens.Length)];
 

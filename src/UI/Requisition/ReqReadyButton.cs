@@ -25,8 +25,8 @@ namespace Strategy.UI.Requisition
 
         void Update()
         {
-            // Readying stays blocked until at least one unit is bought.
-            button.interactable = Player.localPlayer.pool.Count > 0; // enable when spending some points
+            // Readying stays blocked until at least one unit is bought, and once the player is ready.
+            button.interactable = Player.localPlayer.pool.Count > 0 && !Player.localPlayer.ready; // enable when spending some points
 
             // Count player readys
             int ready = 0;
