@@ -445,8 +445,7 @@ namespace Strategy.UI.Multiplayer {
             disconnect.gameObject.SetActive(false);
 
             // The local player counts itself, then event code 0 tells the others; OnEvent counts
-            // each arrival. With two players and the event also delivered locally, the count can
-            // reach 2 before the opponent is ready.
+            // each arrival from another player, so an event delivered back locally is not counted twice.
             readyPlayers++;
             PhotonNetwork.RaiseEvent(0, null, true, null);
 
@@ -510,12 +509,11 @@ namespace Strategy.UI.Multiplayer {
 
             if (eventCode == 0) {
 
-                // The message changes only when the event came from another player.
+                // Only an event from another player counts and changes the message.
                 PhotonPlayer sender = PhotonPlayer.Find(senderId);
 
-                readyPlayers++;
-
                 if (!sender.Equals(PhotonNetwork.player)) {
+                    readyPlayers++;
                     gameStatus.text = MpTab.OTHER_HAS_READIED;
                 }
             }
