@@ -173,15 +173,15 @@ namespace Strategy {
 			// true = we're blue, false = we're red
 			bool thisIsBlue = hostIsRed ^ thisIsHost;
 
-			string hostName = PhotonNetwork.otherPlayers[0].NickName;
-			string clientName = PhotonNetwork.player.NickName;
+			string otherName = PhotonNetwork.otherPlayers[0].NickName;
+			string localName = PhotonNetwork.player.NickName;
 
 			players = new List<Player> {
 				new Player {
-					name = thisIsBlue ? clientName : hostName,
+					name = thisIsBlue ? localName : otherName,
 					team = Team.blue,
 				}, new Player {
-					name = thisIsBlue ? hostName : clientName, 
+					name = thisIsBlue ? otherName : localName, 
 					team = Team.red, 
 				}
 			};
