@@ -58,7 +58,7 @@ namespace Strategy
             if (online)
             {
                 instance.photonView.RPC("SetVpGoal", PhotonTargets.All,
-                    (Player.localPlayer.index + 1) % 2, CalculateVpGoal(Player.localPlayer));
+                    (Player.localPlayer.index + 1) % numPlayers, CalculateVpGoal(Player.localPlayer));
             }
             else // Offline
             {
