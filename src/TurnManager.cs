@@ -104,11 +104,11 @@ namespace Strategy
             if (activePlayerIndex < 0) return;
             Unit.Deselect();
             activePlayer.EndTurn();
-            Team team = activePlayer.team;
+            Team endingTeam = activePlayer.team;
             foreach (Zone z in Zone.allZones)
             {
                 if (!z) continue;
-                z.EndTurn(team);
+                z.EndTurn(endingTeam);
             }
             if (activePlayerIndex < 0) return;
             activePlayerIndex++;
