@@ -97,8 +97,7 @@ public class PerimeterLine : MonoBehaviour {
 	/// hex it passed through.
 	/// </summary>
 	private static Vector3[] WalkEdgeVertexes(Hex[] zoneHexes, Hex[] edgeHexes, Hex current, out List<Hex> visitedHexes) {
-		List<Hex> outList = new List<Hex> { current };
-		visitedHexes = outList;
+		visitedHexes = new List<Hex> { current };
 		int edgeIndex;
 		for (edgeIndex = 0; edgeIndex < current.adjacent.Length; edgeIndex++) {
 			if (current.adjacent[edgeIndex] == null) // Break if we reach board boundary
