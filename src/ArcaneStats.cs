@@ -7,7 +7,7 @@ namespace Strategy
   /// <summary>
   /// Base class for storing state data for <see cref="ArcaneBehaviour"/>s.  Holds visual indicators to
   /// represent, such as sprites for peices to be displayed on the Unit HUD.
-  /// Derived by <see cref="UnitStats"/>, <see cref="TerrainStats"/>, and <see cref="ZoneStats"/>.
+  /// Derived by <see cref="UnitStats"/>, <see cref="HexStats"/>, and <see cref="ZoneStats"/>.
   /// </summary>
   public abstract class ArcaneStats : ScriptableObject
   {
