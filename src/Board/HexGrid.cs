@@ -44,16 +44,16 @@ namespace Strategy {
 		}
 
 		/// <summary>
-		/// Whether a reaches b: within max(1, attackRange) and no closer than minAttackRange, or,
-		/// for a counter, within max(1, counterRange). A range of 0 is melee.
+		/// Whether attacker reaches target: within max(1, attackRange) and no closer than
+		/// minAttackRange, or, for a counter, within max(1, counterRange). A range of 0 is melee.
 		/// </summary>
-		internal static bool Rangefind(Unit a, Unit b, bool counter = false) {
-			if (!a || !b || a == b)
+		internal static bool Rangefind(Unit attacker, Unit target, bool counter = false) {
+			if (!attacker || !target || attacker == target)
 				return false;
-			int d = Distance(a.gridLoc, b.gridLoc);
+			int d = Distance(attacker.gridLoc, target.gridLoc);
 			if (counter)
-				return d <= Mathf.Max(1, a.stats.counterRange);
-			return d <= Mathf.Max(1, a.stats.attackRange) && d >= a.stats.minAttackRange;
+				return d <= Mathf.Max(1, attacker.stats.counterRange);
+			return d <= Mathf.Max(1, attacker.stats.attackRange) && d >= attacker.stats.minAttackRange;
 		}
 
 		/// <summary>
