@@ -473,10 +473,10 @@ namespace Strategy {
 		
 		[PunRPC]
 		[UsedImplicitly]
-		private void CreateUnitOnNetwork(byte statsId, byte owner, short x, short y, int id){
+		private void CreateUnitOnNetwork(byte statsId, byte owner, short x, short y, int viewId){
 			
 			Unit newUnit = Unit.Create(unitPrefab, (UnitStats)statBlocks[statsId], (Team)owner,
-				new Vector3Int(x, y, 0), id, unitParent);
+				new Vector3Int(x, y, 0), viewId, unitParent);
 			
 			if(callback == null)return;
 			callback(newUnit);
