@@ -19,12 +19,12 @@ namespace SolriVia
       if (SteamManager.Initialized)
       {
         //Login to Playfab with Steam
-        Singleton<PlayFabManager>.instance.LoginWithSteam(true);
+        instance.LoginWithSteam(true);
       }
       else
       {
         //Login to Playfab with Device
-        Singleton<PlayFabManager>.instance.LoginWithDevice(true);
+        instance.LoginWithDevice(true);
       }
     }
 
