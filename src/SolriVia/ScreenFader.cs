@@ -10,11 +10,9 @@ namespace SolriVia
 
             get
             {
-                var i = _instance;
-                if (!ReferenceEquals(i, null)) return i;
-                i = FindObjectOfType<ScreenFader>();
-                _instance = i;
-                if (!ReferenceEquals(i, null)) return i;
+                if (!ReferenceEquals(_instance, null)) return _instance;
+                _instance = FindObjectOfType<ScreenFader>();
+                if (!ReferenceEquals(_instance, null)) return _instance;
                 return _instance = Instantiate(Resources.Load<ScreenFader>("ScreenFader"));
             }
         }
