@@ -25,7 +25,7 @@ namespace Strategy.UI.Options {
 
         internal static float value {
             get {
-                return PlayerPrefs.GetFloat(KEY, 1f);
+                return PlayerPrefs.GetFloat(KEY, DEF_VAL);
             }
         }
     }
