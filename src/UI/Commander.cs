@@ -29,7 +29,7 @@ namespace Strategy.UI {
             cam = GetComponentInChildren<Camera>();
             cam.enabled = false;
 
-            var art = Instantiate(stats.artPrefab, transform, false);
+            Instantiate(stats.artPrefab, transform, false);
             scaleOn = speechBubble.transform.localScale;
             scaleOff = scaleOn;
             scaleOff.x = 0f;

@@ -157,8 +157,7 @@ namespace Strategy.UI {
             portrait.color = Color.clear;
             fightSlider.value = fullSlider.value = 0f;
 
-            var color = GlobalColors.uiSecondaryPanelGrey;
-            healthCircle.color = healthBar.color = color;
+            healthCircle.color = healthBar.color = GlobalColors.uiSecondaryPanelGrey;
 
             DeactivateBadges();
 

@@ -28,7 +28,7 @@ namespace Strategy.UI.Requisition
             
             foreach (var i in Player.localPlayer.pool)
             {
-                UnitToken token = Instantiate(tokenPrefab, listParent) as UnitToken;
+                UnitToken token = Instantiate(tokenPrefab, listParent);
                 token.Init(i, UnitToken.Type.deploy, Player.localPlayer.team);
             }
         }

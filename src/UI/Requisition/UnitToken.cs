@@ -56,8 +56,7 @@ namespace Strategy.UI.Requisition
                     button.enabled = false;
                     // Opponent tokens show only a foot or vehicle back image, which hides the
                     // exact unit type.
-                    UnitStats.MOVETYPE mt = stats.moveType;
-                    switch (mt)
+                    switch (stats.moveType)
                     {
                         case UnitStats.MOVETYPE.foot:
                             icon.sprite = footBack;
