@@ -11,7 +11,7 @@ namespace Strategy.UI
 		/// Last instance to wake; the static UnitPanelChanged goes through it, so one panel must
 		/// exist in the scene.
 		/// </summary>
-		static CombatPanel i;
+		static CombatPanel instance;
 
 		[SerializeField]
 		Text attack, counter, outcome, attackDR, attackPen, counterDR, counterPen;
@@ -26,7 +26,7 @@ namespace Strategy.UI
 
 		void Awake()
 		{
-			i = this;
+			instance = this;
 			Hide();
 		}
 
@@ -42,7 +42,7 @@ namespace Strategy.UI
 			if (Unit.selected.team == Unit.hot.team)
 				return;
 
-			i.Show();
+			instance.Show();
 		}
 
 		void Show()
