@@ -26,10 +26,10 @@ namespace Strategy.UI.Requisition
             // stored order changes too.
             Player.localPlayer.pool = Player.localPlayer.pool.OrderBy(t => t.pointCost).ToList();
             
-            foreach (var i in Player.localPlayer.pool)
+            foreach (var stats in Player.localPlayer.pool)
             {
                 UnitToken token = Instantiate(tokenPrefab, listParent);
-                token.Init(i, UnitToken.Type.deploy, Player.localPlayer.team);
+                token.Init(stats, UnitToken.Type.deploy, Player.localPlayer.team);
             }
         }
 
@@ -61,9 +61,9 @@ namespace Strategy.UI.Requisition
             if (Player.localPlayer == null)
                 return;
 
-            foreach (Zone i in Player.localPlayer.deployZones)
+            foreach (Zone zone in Player.localPlayer.deployZones)
             {
-                i.ReduceAlpha();
+                zone.ReduceAlpha();
             }
         }
 
@@ -75,9 +75,9 @@ namespace Strategy.UI.Requisition
             selected = newToken;
             Strategy.Zone.deploying = true;
 
-            foreach (Zone i in Player.localPlayer.deployZones)
+            foreach (Zone zone in Player.localPlayer.deployZones)
             {
-                i.FlashDeployZone();
+                zone.FlashDeployZone();
             }
         }
 

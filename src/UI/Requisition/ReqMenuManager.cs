@@ -48,8 +48,8 @@ namespace Strategy.UI.Requisition
             // Spawn in statsbuttons and set sprite
             foreach (UnitStats stats in statsList)
             {
-                UnitToken v = Instantiate(tokenPrefab, transform);
-                v.Init(stats, UnitToken.Type.pool, Player.localPlayer.team);
+                UnitToken token = Instantiate(tokenPrefab, transform);
+                token.Init(stats, UnitToken.Type.pool, Player.localPlayer.team);
             }
 
             // Find unit tokens
@@ -161,16 +161,16 @@ namespace Strategy.UI.Requisition
         /// </summary>
         static internal bool TryRemove(UnitToken t)
         {
-            UnitToken[] t2 = Player.localPlayer.team == Team.blue
+            UnitToken[] armyTokens = Player.localPlayer.team == Team.blue
                 ? instance.bluePool.GetComponentsInChildren<UnitToken>()
                 : instance.redPool.GetComponentsInChildren<UnitToken>();
 
-            if (t2.Length == 0)
+            if (armyTokens.Length == 0)
             {
                 return false;
             }
 
-            UnitToken found = t2.FirstOrDefault(d => d.stats == t.stats); // Find unit in army
+            UnitToken found = armyTokens.FirstOrDefault(d => d.stats == t.stats); // Find unit in army
 
             if (!found)
             {
@@ -209,9 +209,9 @@ namespace Strategy.UI.Requisition
                 return;
             }
 
-            UnitToken v = Instantiate(tokens[tokenIndex],
+            UnitToken token = Instantiate(tokens[tokenIndex],
                 Player.localPlayer.team != Team.blue ? instance.bluePool : instance.redPool);
-            v.Init(tokens[tokenIndex].stats, UnitToken.Type.otherForce,
+            token.Init(tokens[tokenIndex].stats, UnitToken.Type.otherForce,
                 Player.localPlayer.team != Team.blue ? Team.blue : Team.red);
         }
 
@@ -228,11 +228,11 @@ namespace Strategy.UI.Requisition
             UnitToken tokenType = tokens[tokenIndex];
 
             // Remote removals are looked for only in the opponent's area.
-            UnitToken[] t2 = Player.localPlayer.team == Team.blue
+            UnitToken[] armyTokens = Player.localPlayer.team == Team.blue
                 ? instance.redPool.GetComponentsInChildren<UnitToken>()
                 : instance.bluePool.GetComponentsInChildren<UnitToken>();
 
-            UnitToken found = t2.FirstOrDefault(d => d.stats == tokenType.stats);
+            UnitToken found = armyTokens.FirstOrDefault(d => d.stats == tokenType.stats);
 
             if(found)
             {

@@ -85,16 +85,16 @@ namespace Strategy.UI.Requisition
             switch (type)
             {
                 case Type.myForce:
-				int i = Player.localPlayer.pool.Count(t => t == stats);
-                    limit.text = string.Format("{0}/{1}", i, stats.buyLimit);
+				int owned = Player.localPlayer.pool.Count(t => t == stats);
+                    limit.text = string.Format("{0}/{1}", owned, stats.buyLimit);
                     break;
 
                 case Type.pool:
-                    i = Player.localPlayer.pool.Count(t => t == stats);
-                    limit.text = string.Format("{0}/{1}", i, stats.buyLimit);
+                    owned = Player.localPlayer.pool.Count(t => t == stats);
+                    limit.text = string.Format("{0}/{1}", owned, stats.buyLimit);
                     // Stops clicks on a pool token once the limit is reached; OnLeftClick checks
                     // this too.
-                    button.interactable = i < stats.buyLimit;
+                    button.interactable = owned < stats.buyLimit;
                     break;
             }
 
