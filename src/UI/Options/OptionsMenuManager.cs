@@ -10,7 +10,7 @@ namespace Strategy.UI.Options {
         /// being placed in a scene.
         /// </summary>
         [RuntimeInitializeOnLoadMethod]
-        static void Atomize() {
+        static void CreateMenu() {
             Instantiate(Resources.Load<GameObject>("Canvas-OptionsMenu"));
         }
 
