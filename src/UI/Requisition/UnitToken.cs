@@ -56,8 +56,7 @@ namespace Strategy.UI.Requisition
                     button.enabled = false;
                     // Opponent tokens show only a foot or vehicle back image, which hides the
                     // exact unit type.
-                    UnitStats.MOVETYPE mt = stats.moveType;
-                    switch (mt)
+                    switch (stats.moveType)
                     {
                         case UnitStats.MOVETYPE.foot:
                             icon.sprite = footBack;
@@ -86,16 +85,16 @@ namespace Strategy.UI.Requisition
             switch (type)
             {
                 case Type.myForce:
-				int i = Player.localPlayer.pool.Count(t => t == stats);
-                    limit.text = string.Format("{0}/{1}", i, stats.buyLimit);
+				int owned = Player.localPlayer.pool.Count(t => t == stats);
+                    limit.text = string.Format("{0}/{1}", owned, stats.buyLimit);
                     break;
 
                 case Type.pool:
-                    i = Player.localPlayer.pool.Count(t => t == stats);
-                    limit.text = string.Format("{0}/{1}", i, stats.buyLimit);
+                    owned = Player.localPlayer.pool.Count(t => t == stats);
+                    limit.text = string.Format("{0}/{1}", owned, stats.buyLimit);
                     // Stops clicks on a pool token once the limit is reached; OnLeftClick checks
                     // this too.
-                    button.interactable = i < stats.buyLimit;
+                    button.interactable = owned < stats.buyLimit;
                     break;
             }
 
